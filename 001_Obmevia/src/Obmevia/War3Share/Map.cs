@@ -4,6 +4,7 @@ using System.Text;
 using System.IO;
 using Obmevia.War3Share.W3xParser;
 using Obmevia.War3Share.Components.W3xParser.W3xParser;
+using BlpImageHandler = Obmevia.War3Share.W3xParser.BlpImageHandler;
 using System.Drawing;
 
 namespace Obmevia.War3Share

@@ -1,0 +1,18 @@
+namespace Obmevia.War3Share.W3gParser
+{
+    /// <summary>
+    /// Names and kinds of the ids of one kind of game (melee or DotA).
+    /// </summary>
+    internal abstract class ItemHandler
+    {
+        protected abstract ItemType GetItemType(string id);
+
+        protected abstract string[] GetHeroesByAbility(string abilityId);
+
+        protected abstract string[] GetAbilitiesByHero(string heroId);
+
+        public abstract string GetItemName(string itemId);
+
+        protected abstract string GetItemIdToMerge(string oldId);
+    }
+}
