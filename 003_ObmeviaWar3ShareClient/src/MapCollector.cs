@@ -3,6 +3,7 @@ using System.IO;
 using Obmevia.War3Share.W3xParser;
 
 namespace Obmevia.War3Share.Client {
+    using Map = Obmevia.War3Share.W3xParser.Map;
     internal class MapCollector {
         readonly string directory;
         public MapCollector(string dir) {

@@ -6,6 +6,7 @@ using Obmevia.War3Share.Client.Controls;
 
 namespace Obmevia.War3Share.Client.BackgroundTasks
 {
+    using Map = Obmevia.War3Share.W3xParser.Map;
     /// <summary>
     /// Downloads a map identified by a hash pair, whose Key is the hash parameter and Value the
     /// hash.

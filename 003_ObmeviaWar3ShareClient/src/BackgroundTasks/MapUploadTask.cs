@@ -6,6 +6,7 @@ using System.Text;
 
 namespace Obmevia.War3Share.Client.BackgroundTasks
 {
+    using Map = Obmevia.War3Share.W3xParser.Map;
     /// <summary>
     /// Uploads a map to a URL keyed by its hash computed with parameter 18.
     /// </summary>

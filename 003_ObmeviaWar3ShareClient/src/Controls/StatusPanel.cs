@@ -6,7 +6,6 @@ using Obmevia.War3Share.Client.ShareContext;
 using Obmevia.War3Share.Components;
 using Obmevia.War3Share.Client.DAL;
 using Obmevia.War3Share.Client.Properties;
-using Obmevia.War3Share.Client.Options;
 using System.Drawing;
 using System.Collections.Generic;
 

@@ -12,6 +12,7 @@ using Obmevia.War3Share.W3xParser;
 
 namespace Obmevia.War3Share.Client.Dialogs
 {
+    using Map = Obmevia.War3Share.W3xParser.Map;
     /// <summary>
     /// 地图管理窗口
     /// </summary>
@@ -274,11 +275,7 @@ namespace Obmevia.War3Share.Client.Dialogs
                     path = Path.Combine(dir, name + "_" + i + ".w3x");
                 }
 
-                // StreamWriter uses its default UTF-8 text encoding and Write picks the overload
-                // that matches the type GetData returns.
-                using (StreamWriter writer = new StreamWriter(path, false)) {
-                    writer.Write(map.GetData());
-                }
+                File.WriteAllBytes(path, map.GetData());
             }
         }
 

@@ -8,6 +8,7 @@ using Obmevia.War3Share.W3xParser;
 
 namespace Obmevia.War3Share.Client.ShareContext
 {
+	using Map = Obmevia.War3Share.W3xParser.Map;
 	/// <summary>
 	/// One instance per hash pair, shared by every caller for that map. It tracks whether the map
 	/// exists locally or on the server and which query, upload or download task is running.

@@ -247,7 +247,7 @@ namespace Obmevia.War3Share.Client.Controls.Panels
 
             foreach (OrderItem item in player.BuildOrders)
             {
-                if (item.Type == ItemType.Ability)
+                if (item.Type == ItemType.Skill)
                 {
                     if (hero.HaveAbility(item.Name))
                     {

@@ -11,7 +11,7 @@ namespace Obmevia.War3Share.Client.Dialogs
     /// Options dialog. OnLoad copies ClientSettings into the controls, and Apply writes them back
     /// and saves.
     /// </summary>
-    public class ConfigForm : Form
+    public class SettingsForm : Form
     {
         /// <summary>
         ///   Required designer variable.
@@ -515,7 +515,7 @@ namespace Obmevia.War3Share.Client.Dialogs
 
         #endregion
 
-        public ConfigForm()
+        public SettingsForm()
         {
             InitializeComponent();
         }
@@ -555,26 +555,26 @@ namespace Obmevia.War3Share.Client.Dialogs
                     cmbMyRace.SelectedItem = Undead;
                     break;
             }
-            DownloadAt da = ClientSettings.DownloadMode;
+            DownloadAts da = ClientSettings.DownloadMode;
             // Never is tested by equality, not as a flag. Checking the box raises
             // chkNeverDownload_CheckedChanged, which disables the three flag boxes.
-            if (da == DownloadAt.Never)
+            if (da == DownloadAts.None)
             {
                 chkNeverDownload.Checked = true;
             }
             else
             {
-                if ((da & DownloadAt.SelectReplay) == DownloadAt.SelectReplay)
+                if ((da & DownloadAts.SelectReplay) == DownloadAts.SelectReplay)
                 {
                     chkSelectReplay.Checked = true;
                 }
 
-                if ((da & DownloadAt.WatchReplay) == DownloadAt.WatchReplay)
+                if ((da & DownloadAts.WatchReplay) == DownloadAts.WatchReplay)
                 {
                     chkWatchReplay.Checked = true;
                 }
 
-                if ((da & DownloadAt.Manual) == DownloadAt.Manual)
+                if ((da & DownloadAts.Manual) == DownloadAts.Manual)
                 {
                     chkManual.Checked = true;
                 }
@@ -657,20 +657,20 @@ namespace Obmevia.War3Share.Client.Dialogs
             ClientSettings.OpenGLMode = chkOpenGLMode.Checked;
             // Starts from Never and ORs in each checked flag. With none checked, the result is
             // Never even if the Never box is unchecked.
-            DownloadAt mode = DownloadAt.Never;
+            DownloadAts mode = DownloadAts.None;
             if (!chkNeverDownload.Checked)
             {
                 if (chkWatchReplay.Checked)
                 {
-                    mode |= DownloadAt.WatchReplay;
+                    mode |= DownloadAts.WatchReplay;
                 }
                 if (chkSelectReplay.Checked)
                 {
-                    mode |= DownloadAt.SelectReplay;
+                    mode |= DownloadAts.SelectReplay;
                 }
                 if (chkManual.Checked)
                 {
-                    mode |= DownloadAt.Manual;
+                    mode |= DownloadAts.Manual;
                 }
             }
             ClientSettings.DownloadMode = mode;
