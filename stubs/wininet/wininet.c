@@ -1,0 +1,9 @@
+/* Stand-in for the Windows WININET library (War3Share issue 10): InternetGetConnectedState always
+   reports a LAN connection. Mapped by the dllmap in War3Share.exe.config. */
+#define INTERNET_CONNECTION_LAN 0x2
+
+int InternetGetConnectedState(int *flags, int reserved)
+{
+    *flags = INTERNET_CONNECTION_LAN;
+    return 1;
+}
