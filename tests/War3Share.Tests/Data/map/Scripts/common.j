@@ -1,0 +1,1 @@
+native DoNothing takes nothing returns nothing
