@@ -20,6 +20,7 @@ namespace Obmevia.War3Share.Client
 
         private static readonly object locker = new object();
         private static bool showing;
+        private static Thread thread;
         private static Stopwatch watch;
         private static string status = string.Empty;
         private static double progress;
@@ -44,7 +45,7 @@ namespace Obmevia.War3Share.Client
             showing = true;
             closeRequested = false;
             // The form is made on its own thread, so its timer ticks there.
-            Thread thread = new Thread(() => Application.Run(new SplashScreen())) { Name = "Splash", IsBackground = true };
+            thread = new Thread(() => Application.Run(new SplashScreen())) { Name = "Splash", IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
         }
@@ -63,7 +64,8 @@ namespace Obmevia.War3Share.Client
         }
 
         /// <summary>
-        /// Stores this start's timing for the next one, then lets the splash thread close the form.
+        /// Stores this start's timing for the next one, then waits for the splash thread to close
+        /// the form, so the main window comes up with the splash gone.
         /// </summary>
         public static void CloseForm()
         {
@@ -79,6 +81,7 @@ namespace Obmevia.War3Share.Client
                 ClientSettings.SplashIcrement = TimerInterval / total;
                 closeRequested = true;
             }
+            thread.Join();
             showing = false;
         }
 
@@ -141,9 +144,10 @@ namespace Obmevia.War3Share.Client
             // 
             // lblStatus
             // 
+            this.lblStatus.AutoSize = true;
             this.lblStatus.Location = new System.Drawing.Point(12, 116);
             this.lblStatus.Name = "lblStatus";
-            this.lblStatus.Size = new System.Drawing.Size(266, 12);
+            this.lblStatus.Size = new System.Drawing.Size(125, 12);
             this.lblStatus.TabIndex = 1;
             this.lblStatus.Text = "正在启动War3Share...";
             // 
