@@ -14,5 +14,25 @@ namespace Obmevia.War3Share.W3gParser
         public abstract string GetItemName(string itemId);
 
         protected abstract string GetItemIdToMerge(string oldId);
+
+        internal string MergeId(string id)
+        {
+            return this.GetItemIdToMerge(id);
+        }
+
+        internal ItemType TypeOf(string id)
+        {
+            return this.GetItemType(id);
+        }
+
+        internal string[] HeroesOf(string abilityId)
+        {
+            return this.GetHeroesByAbility(abilityId);
+        }
+
+        internal string[] AbilitiesOf(string heroId)
+        {
+            return this.GetAbilitiesByHero(heroId);
+        }
     }
 }
