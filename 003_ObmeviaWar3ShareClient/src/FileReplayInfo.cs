@@ -28,8 +28,9 @@ namespace Obmevia.War3Share.Client
 
         public override Replay GetReplay()
         {
+            // The cache is keyed by hash; a copy elsewhere or the name before a rename is parsed anew.
             Replay replay = this.hash == 0 ? null : ReplayCache.Get(this.hash);
-            if (replay == null)
+            if (replay == null || replay.FileName != this.fileName)
             {
                 replay = new ReplayParser(this.fileName).Parse();
                 ReplayCache.Set(replay);

@@ -319,21 +319,17 @@ namespace Obmevia.War3Share.Client.DAL
         /// </summary>
         public Replay GetSavedReplay(long hash)
         {
-            Replay replay = ReplayCache.Get(hash);
-            if (replay != null)
-            {
-                return replay;
-            }
-            byte[] data = this.Scalar("select data from savedreplay where hash = @hash", "@hash", hash) as byte[];
-            if (data == null)
+            if (!this.IsReplaySaved(hash))
             {
                 return null;
             }
-            string path = ReplayParser.GetTempFilePath(hash);
-            File.WriteAllBytes(path, data);
-            replay = new ReplayParser(data, hash).Parse();
-            replay.FileName = path;
-            ReplayCache.Set(replay);
+            Replay replay = ReplayCache.Get(hash);
+            if (replay == null)
+            {
+                byte[] data = (byte[])this.Scalar("select data from savedreplay where hash = @hash", "@hash", hash);
+                replay = new ReplayParser(data, hash).Parse();
+                ReplayCache.Set(replay);
+            }
             return replay;
         }
 
