@@ -3,35 +3,33 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Globalization;
-using System.Threading;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client.DAL;
 
 namespace Obmevia.War3Share.Client
 {
     /// <summary>
-    /// 启动画面. It runs on its own thread so the bar moves while the start blocks the main
-    /// thread. Each SetStatus is a step: the bar jumps to the share of the start time that step
-    /// took last time (SplashPercentages) and creeps by SplashIcrement per tick in between.
+    /// 启动画面. Each SetStatus is a step: the bar jumps to the share of the start time that step
+    /// took last time (SplashPercentages) and creeps by SplashIcrement per timer interval of time
+    /// passed, never past the next step's share before that step arrives. It lives on the main
+    /// thread (libgdiplus does not draw text on two threads at once), so it is repainted at each
+    /// step and its timer runs while a dialog's loop pumps messages.
     /// </summary>
     internal class SplashScreen : Form
     {
         private const int TimerInterval = 50;
 
-        private static readonly object locker = new object();
-        private static bool showing;
-        private static Thread thread;
+        private static SplashScreen form;
         private static Stopwatch watch;
-        private static string status = string.Empty;
+        private static long lastUpdate;
         private static double progress;
         private static double increment;
         private static List<double> lastPercentages;
         private static List<long> stepTimes;
-        private static bool closeRequested;
 
         public static void ShowSplashScreen()
         {
-            if (showing)
+            if (form != null)
                 return;
             increment = ClientSettings.SplashIcrement;
             lastPercentages = new List<double>();
@@ -41,48 +39,52 @@ namespace Obmevia.War3Share.Client
                     lastPercentages.Add(double.Parse(p, CultureInfo.InvariantCulture));
             }
             stepTimes = new List<long>();
+            progress = 0;
+            lastUpdate = 0;
             watch = Stopwatch.StartNew();
-            showing = true;
-            closeRequested = false;
-            // The form is made on its own thread, so its timer ticks there.
-            thread = new Thread(() => Application.Run(new SplashScreen())) { Name = "Splash", IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
+            form = new SplashScreen();
+            form.Show();
+            Application.DoEvents();
         }
 
         public static void SetStatus(string status)
         {
-            if (!showing)
+            if (form == null)
                 return;
-            lock (locker)
-            {
-                SplashScreen.status = status;
-                stepTimes.Add(watch.ElapsedMilliseconds);
-                if (stepTimes.Count <= lastPercentages.Count)
-                    progress = Math.Max(progress, lastPercentages[stepTimes.Count - 1]);
-            }
+            stepTimes.Add(watch.ElapsedMilliseconds);
+            if (stepTimes.Count <= lastPercentages.Count)
+                progress = Math.Max(progress, lastPercentages[stepTimes.Count - 1]);
+            form.lblStatus.Text = status;
+            form.UpdateProgress();
+            form.lblStatus.Refresh();
+            form.progressBar1.Refresh();
         }
 
         /// <summary>
-        /// Stores this start's timing for the next one, then waits for the splash thread to close
-        /// the form, so the main window comes up with the splash gone.
+        /// Stores this start's timing for the next one and closes the splash.
         /// </summary>
         public static void CloseForm()
         {
-            if (!showing)
+            if (form == null)
                 return;
-            lock (locker)
-            {
-                double total = Math.Max(1, watch.ElapsedMilliseconds);
-                string[] percentages = new string[stepTimes.Count];
-                for (int i = 0; i < stepTimes.Count; i++)
-                    percentages[i] = (stepTimes[i] / total).ToString("0.###", CultureInfo.InvariantCulture);
-                ClientSettings.SplashPercentages = string.Join(" ", percentages);
-                ClientSettings.SplashIcrement = TimerInterval / total;
-                closeRequested = true;
-            }
-            thread.Join();
-            showing = false;
+            double total = Math.Max(1, watch.ElapsedMilliseconds);
+            string[] percentages = new string[stepTimes.Count];
+            for (int i = 0; i < stepTimes.Count; i++)
+                percentages[i] = (stepTimes[i] / total).ToString("0.###", CultureInfo.InvariantCulture);
+            ClientSettings.SplashPercentages = string.Join(" ", percentages);
+            ClientSettings.SplashIcrement = TimerInterval / total;
+            form.Close();
+            form.Dispose();
+            form = null;
+        }
+
+        private void UpdateProgress()
+        {
+            long now = watch.ElapsedMilliseconds;
+            double limit = stepTimes.Count < lastPercentages.Count ? lastPercentages[stepTimes.Count] : 1;
+            progress = Math.Max(progress, Math.Min(progress + increment * (now - lastUpdate) / TimerInterval, limit));
+            lastUpdate = now;
+            progressBar1.Value = (int)(Math.Min(progress, 1) * progressBar1.Maximum);
         }
 
         private IContainer components;
@@ -98,20 +100,7 @@ namespace Obmevia.War3Share.Client
 
         private void timer1_Tick(object sender, EventArgs e)
         {
-            lock (locker)
-            {
-                if (closeRequested)
-                {
-                    timer1.Stop();
-                    this.Close();
-                    return;
-                }
-                // The bar does not pass the next step's share before that step arrives.
-                double limit = stepTimes.Count < lastPercentages.Count ? lastPercentages[stepTimes.Count] : 1;
-                progress = Math.Max(progress, Math.Min(progress + increment, limit));
-                progressBar1.Value = (int)(Math.Min(progress, 1) * progressBar1.Maximum);
-                lblStatus.Text = status;
-            }
+            UpdateProgress();
         }
 
         protected override void Dispose(bool disposing)
@@ -144,10 +133,9 @@ namespace Obmevia.War3Share.Client
             // 
             // lblStatus
             // 
-            this.lblStatus.AutoSize = true;
             this.lblStatus.Location = new System.Drawing.Point(12, 116);
             this.lblStatus.Name = "lblStatus";
-            this.lblStatus.Size = new System.Drawing.Size(125, 12);
+            this.lblStatus.Size = new System.Drawing.Size(266, 16);
             this.lblStatus.TabIndex = 1;
             this.lblStatus.Text = "正在启动War3Share...";
             // 

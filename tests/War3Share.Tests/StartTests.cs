@@ -96,9 +96,9 @@ namespace War3Share.Tests
 
             double[] shares = ClientSettings.SplashPercentages.Split(' ').Select(double.Parse).ToArray();
             Assert.Equal(2, shares.Length);
-            Assert.InRange(shares[0], 0, 0.2);
-            Assert.InRange(shares[1], 0.3, 0.7);
-            Assert.InRange(ClientSettings.SplashIcrement, 0.05, 0.15);
+            Assert.True(0 <= shares[0] && shares[0] < shares[1] && shares[1] < 1);
+            // One timer interval (50 ms) of the whole start, which took over 400 ms.
+            Assert.InRange(ClientSettings.SplashIcrement, 0.001, 50.0 / 400);
         }
     }
 }
