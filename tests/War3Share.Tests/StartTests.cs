@@ -15,6 +15,40 @@ namespace War3Share.Tests
     public class StartTests
     {
         [Fact]
+        public void StartCreatesTheDatabaseAndAsksForTheMapList()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Process app = null;
+            try
+            {
+                foreach (string file in Directory.GetFiles(Path.GetDirectoryName(typeof(Program).Assembly.Location)))
+                    File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+                // The WININET stand-in that War3Share.exe.config maps to.
+                File.WriteAllText(Path.Combine(dir, "wininet.c"), "int InternetGetConnectedState(int *f, int r) { *f = 2; return 1; }");
+                Process.Start("gcc", "-shared -fPIC -o \"" + dir + "/libwininet.so\" \"" + dir + "/wininet.c\"").WaitForExit();
+                File.WriteAllText(Path.Combine(dir, "war3share.settings"), "server=127.0.0.1:1\n");
+
+                app = Process.Start(new ProcessStartInfo("mono", "War3Share.exe -min") { WorkingDirectory = dir, UseShellExecute = false });
+
+                // The refused map list download is logged.
+                string log = Path.Combine(dir, "log.txt");
+                for (int i = 0; i < 300 && !(File.Exists(log) && File.ReadAllText(log).Contains("/map/list.")); i++)
+                    Thread.Sleep(100);
+                Assert.Contains("/map/list.", File.ReadAllText(log));
+                Assert.False(app.HasExited);
+                Assert.Contains("dbversion=", File.ReadAllText(Path.Combine(dir, "war3share.settings")));
+                Assert.True(File.Exists(Path.Combine(dir, "local/db/w3sclient.db3")));
+            }
+            finally
+            {
+                if (app != null && !app.HasExited)
+                    app.Kill();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
         public void AppParametersReadTheCommandLinesReplayStarterWrites()
         {
             var open = Parse(ReplayStarter.GetMyCommandLine("%1").Replace("%1", "/tmp/a b.w3g"));
