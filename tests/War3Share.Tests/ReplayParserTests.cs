@@ -9,7 +9,7 @@ namespace War3Share.Tests
 {
     public class ReplayParserTests
     {
-        private static byte[] MeleeReplay()
+        internal static byte[] MeleeReplay()
         {
             var b = new B("Maps\\FrozenThrone\\(2)EchoIsles.w3x", 0x89ABCDEF, 1, "A");
             b.Player(2, "B");
