@@ -83,6 +83,9 @@ namespace Obmevia.War3Share.Client.Controls
                     // Replays live in the "replay" subfolder of the configured game path.
                     path = TreatPathString(Path.Combine(ClientSettings.War3Path, "replay"));
                     break;
+                case NodeType.Favorites:
+                    // The saved replays have no folder: the path stays null.
+                    break;
                 default:
                     throw new ClientException(string.Format("NodeType {0} should come with a path", type));
             }
@@ -147,6 +150,8 @@ namespace Obmevia.War3Share.Client.Controls
                     return "我的文档";
                 case NodeType.ReplaysFolder:
                     return "魔兽录像";
+                case NodeType.Favorites:
+                    return "录像收藏";
                 case NodeType.Floppy:
                 case NodeType.HardDisk:
                 case NodeType.CD:
@@ -268,6 +273,7 @@ namespace Obmevia.War3Share.Client.Controls
                 list.Images.Add(Resources.hd);
                 list.Images.Add(Resources.cd);
                 list.Images.Add(Resources.folder);
+                list.Images.Add(Resources.favorite);
             }
             return list;
         }

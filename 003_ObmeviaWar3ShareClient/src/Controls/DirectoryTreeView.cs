@@ -111,6 +111,7 @@ namespace Obmevia.War3Share.Client.Controls
         DirectoryTreeNode myComputer;
         DirectoryTreeNode myDocuments;
         DirectoryTreeNode myReplays;
+        DirectoryTreeNode favorites;
 
         public DirectoryTreeView()
         {
@@ -161,8 +162,11 @@ namespace Obmevia.War3Share.Client.Controls
             myComputer = new DirectoryTreeNode(NodeType.MyComputer);
             myDocuments = new DirectoryTreeNode(NodeType.MyDocuments);
             myReplays = new DirectoryTreeNode(NodeType.ReplaysFolder);
+            favorites = new DirectoryTreeNode(NodeType.Favorites);
             treeView1.Nodes.Clear();
-            treeView1.Nodes.AddRange(new DirectoryTreeNode[] {desktop, myReplays, myDocuments, myComputer});
+            // Favorites comes last: GetNodeByDirectory stops at My Computer and never reaches its
+            // null path.
+            treeView1.Nodes.AddRange(new DirectoryTreeNode[] {desktop, myReplays, myDocuments, myComputer, favorites});
             // Children are loaded right after expanding so each root shows its first level without
             // a click.
             treeView1.ExpandAll();
@@ -186,7 +190,7 @@ namespace Obmevia.War3Share.Client.Controls
         {
             DirectoryTreeNode node = (DirectoryTreeNode)e.Node;
             // Selecting a node publishes its path, which always ends with a backslash, as the
-            // current directory.
+            // current directory; the favorites node publishes null.
             PostOffice.CurrentDirectory = node.GetPath();
         }
 

@@ -14,6 +14,7 @@ namespace Obmevia.War3Share.Client.Controls
          Floppy,
          HardDisk,
          CD,
-         Folder
+         Folder,
+         Favorites
     }
 }
