@@ -340,7 +340,7 @@ namespace Obmevia.War3Share.Client.Controls
                         // An unreadable file is listed by its name only and cannot be selected.
                         Logger.Instance.Error("cannot read replay {0}", file);
                         Logger.Instance.Exception(ex);
-                        this.dataGridView1.Rows.Add(null, null, Path.GetFileNameWithoutExtension(file));
+                        this.dataGridView1.Rows.Add(false, false, Path.GetFileNameWithoutExtension(file));
                     }
                 }
             }
