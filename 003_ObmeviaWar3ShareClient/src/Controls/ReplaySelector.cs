@@ -41,6 +41,14 @@ namespace Obmevia.War3Share.Client.Controls
             {
                 components.Dispose();
             }
+            PostOffice.CurrentDirectoryChanged -= this.PostOffice_CurrentDirectoryChanged;
+            PostOffice.OpenFileRequested -= this.PostOffice_OpenFileRequested;
+            PostOffice.GoToDirectory -= this.PostOffice_GoToDirectory;
+            PostOffice.ReplaySaved -= this.PostOffice_ReplaySaved;
+            PostOffice.SavedReplayDeleted -= this.PostOffice_SavedReplayDeleted;
+            PostOffice.ReplayInfoUpdated -= this.PostOffice_ReplayInfoUpdated;
+            PostOffice.ReplayInfoRemoved -= this.PostOffice_ReplayInfoRemoved;
+            PostOffice.ReplayWatched -= this.PostOffice_ReplayWatched;
             base.Dispose(disposing);
         }
 
