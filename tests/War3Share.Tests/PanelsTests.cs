@@ -26,8 +26,6 @@ namespace War3Share.Tests
             Directory.CreateDirectory(this.replays);
             File.WriteAllText(Path.Combine(this.dir, "war3", "war3.exe"), "");
             File.WriteAllBytes(Path.Combine(this.replays, "a.w3g"), ReplayParserTests.MeleeReplay());
-            // The tree lists the desktop, which this machine lacks.
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", this.replays);
             ClientSettings.Load();
             ClientSettings.War3Path = Path.Combine(this.dir, "war3");
             provider.SetValue(null, new DataProvider(Path.Combine(this.dir, "w3sclient.db3")));

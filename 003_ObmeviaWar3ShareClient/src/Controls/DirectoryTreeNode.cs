@@ -213,8 +213,9 @@ namespace Obmevia.War3Share.Client.Controls
                         {
                             string path = GetPath();
                             // An empty path, possible for the My Computer special folder or an
-                            // unset setting, gives no children rather than an exception.
-                            if (string.IsNullOrEmpty(path))
+                            // unset setting, or a missing folder (no replay folder yet, no
+                            // desktop) gives no children rather than an exception.
+                            if (string.IsNullOrEmpty(path) || !Directory.Exists(path))
                             {
                                 subDirs = new string[] { };
                             }

@@ -290,7 +290,7 @@ namespace Obmevia.War3Share.Client.Controls
         private void mnuMassRename_Click(object sender, EventArgs e)
         {
             DirectoryTreeNode node = treeView1.SelectedNode as DirectoryTreeNode;
-            if (node != null)
+            if (node != null && node.Type != NodeType.Favorites)
             {
                 using (Dialogs.MassRenameForm form = new Obmevia.War3Share.Client.Dialogs.MassRenameForm(node.GetPath()))
                 {
@@ -302,7 +302,7 @@ namespace Obmevia.War3Share.Client.Controls
         private void mnuMassSave_Click(object sender, EventArgs e)
         {
             DirectoryTreeNode node = treeView1.SelectedNode as DirectoryTreeNode;
-            if (node != null)
+            if (node != null && node.Type != NodeType.Favorites)
             {
                 using (Dialogs.MassSaveForm form = new Obmevia.War3Share.Client.Dialogs.MassSaveForm(node.GetPath()))
                 {
