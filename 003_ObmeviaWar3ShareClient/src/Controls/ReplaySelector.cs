@@ -153,6 +153,7 @@ namespace Obmevia.War3Share.Client.Controls
             // 
             this.colName.HeaderText = "名称";
             this.colName.Name = "colName";
+            this.colName.ReadOnly = true;
             this.colName.Width = 300;
             // 
             // colMap
@@ -433,6 +434,7 @@ namespace Obmevia.War3Share.Client.Controls
 
         private void dataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
+            this.colName.ReadOnly = true;
             DataGridViewCell cell = this.dataGridView1.Rows[e.RowIndex].Cells[e.ColumnIndex];
             ReplayInfo info = (ReplayInfo)cell.OwningRow.Tag;
             string name = cell.Value as string;
@@ -475,7 +477,8 @@ namespace Obmevia.War3Share.Client.Controls
             DataGridViewRow row = this.dataGridView1.CurrentRow;
             if (row != null && row.Tag != null)
             {
-                // Only the name column is editable, and only from here: CellEndEdit renames.
+                // The name column is editable only from here until CellEndEdit renames.
+                this.colName.ReadOnly = false;
                 this.dataGridView1.CurrentCell = row.Cells[this.colName.Index];
                 this.dataGridView1.BeginEdit(true);
             }
