@@ -1,8 +1,9 @@
 #!/bin/bash
 # Stand-ins for Warcraft III and WININET (issue 10). Builds under stubs/out: war3.exe (native, shows as
 # process "war3"), game.dll of each version 1.15-1.21 (file version 1.VV.0.BUILD), their patch zips
-# (folder 1.VV/ holding game.dll) and libwininet.so. Then lays out a War3 folder (war3.exe, game.dll of
-# VERSION, replay/, Maps/), copies libwininet.so beside each built War3Share.exe and, when given, fills
+# (folder 1.VV/ holding game.dll) and libWININET.so. Then lays out a War3 folder (war3.exe, game.dll of
+# VERSION, replay/, Maps/), copies libWININET.so beside each built War3Share.exe, adds the Windows Run key
+# to Mono's registry and, when given, fills
 # the stand-in server's data folder (patch zips, update manifest with one newer file).
 # Usage: stubs/make-war3.sh TARGET_DIR VERSION [SERVER_DATA_DIR]     VERSION: 15..21 (20 = 1.20)
 set -e
@@ -18,7 +19,7 @@ fi
 
 mkdir -p "$OUT/gamepatch"
 gcc -O2 -o "$OUT/war3.exe" "$STUBS/war3/war3.c"
-gcc -O2 -shared -fPIC -o "$OUT/libwininet.so" "$STUBS/wininet/wininet.c"
+gcc -O2 -shared -fPIC -o "$OUT/libWININET.so" "$STUBS/wininet/wininet.c"
 for vb in 15:5917 16:5926 17:5988 18:6030 19:6046 20:6074 21:6263; do
     v=${vb%:*}
     mkdir -p "$OUT/1.$v"
@@ -35,8 +36,10 @@ fi
 mkdir -p "$TARGET/replay" "$TARGET/Maps"
 cp "$OUT/war3.exe" "$OUT/1.$VERSION/game.dll" "$TARGET/"
 for dir in "$STUBS"/../003_ObmeviaWar3ShareClient/bin/*/net48; do
-    if [ -d "$dir" ]; then cp "$OUT/libwininet.so" "$dir/"; fi
+    if [ -d "$dir" ]; then cp "$OUT/libWININET.so" "$dir/"; fi
 done
+# The Windows Run key that every Windows registry has (ClientSettings.RunAtWindowsStart), in Mono's registry.
+mkdir -p "$HOME/.mono/registry/CurrentUser/software/microsoft/windows/currentversion/run"
 
 if [ -n "$DATA" ]; then
     mkdir -p "$DATA/maps" "$DATA/gamepatch" "$DATA/client"

@@ -24,9 +24,9 @@ namespace War3Share.Tests
             {
                 foreach (string file in Directory.GetFiles(Path.GetDirectoryName(typeof(Program).Assembly.Location)))
                     File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
-                // The WININET stand-in that War3Share.exe.config maps to.
+                // The WININET stand-in, found by mono beside the exe under its own name.
                 File.WriteAllText(Path.Combine(dir, "wininet.c"), "int InternetGetConnectedState(int *f, int r) { *f = 2; return 1; }");
-                Process.Start("gcc", "-shared -fPIC -o \"" + dir + "/libwininet.so\" \"" + dir + "/wininet.c\"").WaitForExit();
+                Process.Start("gcc", "-shared -fPIC -o \"" + dir + "/libWININET.so\" \"" + dir + "/wininet.c\"").WaitForExit();
                 File.WriteAllText(Path.Combine(dir, "war3share.settings"), "server=127.0.0.1:1\n");
 
                 app = Process.Start(new ProcessStartInfo("mono", "War3Share.exe -min") { WorkingDirectory = dir, UseShellExecute = false });
