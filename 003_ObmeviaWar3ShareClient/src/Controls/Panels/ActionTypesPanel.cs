@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Obmevia.War3Share.W3gParser;
 
@@ -82,22 +83,18 @@ namespace Obmevia.War3Share.Client.Controls.Panels
         protected override void ShowPlayersInfo()
         {
             this.listView1.BeginUpdate();
-            // One window as long as twice the game takes in every action after time 0; its typed
-            // APM times the window's minutes is the count of that type.
-            int interval = 2 * (int)this.SelectedReplay.GameLength.TotalMilliseconds + 2;
-            ApmEntry[] entries = new ApmEntry[this.SelectedPlayers.Count];
-            for (int i = 0; i < entries.Length; i++)
+            Dictionary<ActionType, int>[] counts = new Dictionary<ActionType, int>[this.SelectedPlayers.Count];
+            for (int i = 0; i < counts.Length; i++)
             {
-                int step;
-                entries[i] = this.SelectedPlayers[i].ActionDetails.GetTypedApmCurve(interval, 1, interval, out step)[0];
+                counts[i] = this.SelectedPlayers[i].ActionDetails.GetTypedActionCounts();
                 this.listView1.Columns.Add(this.SelectedPlayers[i].Name, 80, HorizontalAlignment.Right);
             }
             foreach (ActionType type in Enum.GetValues(typeof(ActionType)))
             {
                 ListViewItem item = new ListViewItem(typeNames[(int)type]);
-                foreach (ApmEntry entry in entries)
+                foreach (Dictionary<ActionType, int> playerCounts in counts)
                 {
-                    item.SubItems.Add(Math.Round((double)entry[type] * interval / 60000).ToString());
+                    item.SubItems.Add(playerCounts[type].ToString());
                 }
                 this.listView1.Items.Add(item);
             }

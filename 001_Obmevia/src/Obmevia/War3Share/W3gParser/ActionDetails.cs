@@ -98,7 +98,7 @@ namespace Obmevia.War3Share.W3gParser
             return retval;
         }
 
-        internal Dictionary<ActionType, int> GetTypedActionCounts()
+        public Dictionary<ActionType, int> GetTypedActionCounts()
         {
             Dictionary<ActionType, int> retval = new Dictionary<ActionType, int>();
 
