@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Obmevia.War3Share.Client;
+using Obmevia.War3Share.Client.AutoUpdate;
+using Obmevia.War3Share.Client.DAL;
+using Obmevia.War3Share.Client.Dialogs;
+using Obmevia.War3Share.Utility;
+using Obmevia.War3Share.W3gParser;
+using Xunit;
+
+namespace War3Share.Tests
+{
+    public class DialogsTests : IDisposable
+    {
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+        private readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly object oldManager = typeof(ClientSettings).GetField("manager", Any).GetValue(null);
+        private readonly object oldProvider = typeof(DataProvider).GetField("instance", Any).GetValue(null);
+
+        public DialogsTests()
+        {
+            Directory.CreateDirectory(this.dir);
+            typeof(ClientSettings).GetField("manager", Any).SetValue(null, new ConfigManager(Path.Combine(this.dir, "war3share.settings")));
+            typeof(DataProvider).GetField("instance", Any).SetValue(null, new DataProvider(Path.Combine(this.dir, "db", "w3sclient.db3")));
+        }
+
+        public void Dispose()
+        {
+            typeof(ClientSettings).GetField("manager", Any).SetValue(null, this.oldManager);
+            typeof(DataProvider).GetField("instance", Any).SetValue(null, this.oldProvider);
+            Directory.Delete(this.dir, true);
+        }
+
+        private static T Get<T>(object form, string field)
+        {
+            return (T)form.GetType().GetField(field, Any).GetValue(form);
+        }
+
+        private static void Click(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        private static void PumpUntil(Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private string WriteReplay(string path, string opponent)
+        {
+            var b = new ReplayBuilder("Maps\\(2)EchoIsles.w3x", 0x1234, 1, "A");
+            b.Player(2, opponent);
+            b.Slot(1, 0, 0, 0x41);
+            b.Slot(2, 1, 1, 0x42);
+            b.TimeSlot(1000, 1);
+            path = Path.Combine(this.dir, path);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, b.Build(60000));
+            return path;
+        }
+
+        [Fact]
+        public void RenameSettingsPreviewAsTypedAndSavedForMassRename()
+        {
+            string file = this.WriteReplay("r.w3g", "B");
+            using (var form = new RenameSettingsForm(new ReplayParser(file).Parse()))
+            {
+                Get<TextBox>(form, "txtPlayerTemplate").Text = "<name>";
+                Get<TextBox>(form, "txtReplayTemplate").Text = "<map>_<teams>";
+                Assert.Equal("(2)EchoIsles_A-vs-B.w3g", Get<TextBox>(form, "txtPreview").Text);
+                Click(form, "btnOK_Click");
+            }
+
+            Assert.Equal(1, RenameOptions.GetOptions().RenameFile(file));
+            Assert.True(File.Exists(Path.Combine(this.dir, "(2)EchoIsles_A-vs-B.w3g")));
+        }
+
+        [Fact]
+        public void MassSaveSavesFolderWithSubfoldersDeletesSavedAndSkipsUnreadable()
+        {
+            ClientSettings.DeleteAfterSave = true;
+            string top = this.WriteReplay(Path.Combine("in", "a.w3g"), "B");
+            string sub = this.WriteReplay(Path.Combine("in", "sub", "c.w3g"), "C");
+            string bad = Path.Combine(this.dir, "in", "bad.w3g");
+            File.WriteAllBytes(bad, new byte[] { 1, 2, 3 });
+            var saved = new List<Replay>();
+            EventHandler<ReplayEventArgs> onSaved = (s, e) => saved.Add(e.Replay);
+            PostOffice.ReplaySaved += onSaved;
+            try
+            {
+                using (var form = new MassSaveForm(Path.Combine(this.dir, "in")))
+                {
+                    form.Show();
+                    Get<CheckBox>(form, "chkInculdeSubDirectory").Checked = true;
+                    Click(form, "btnOK_Click");
+                    PumpUntil(() => Get<Button>(form, "btnClose").Enabled);
+                    Assert.Contains("共收藏了2个录像", Get<Label>(form, "lblMessage").Text);
+                }
+            }
+            finally
+            {
+                PostOffice.ReplaySaved -= onSaved;
+            }
+
+            Assert.Equal(2, saved.Count);
+            Assert.All(saved, r => Assert.True(DataProvider.Instance.IsReplaySaved(r.Hash)));
+            Assert.Equal(new[] { false, false, true }, new[] { File.Exists(top), File.Exists(sub), File.Exists(bad) });
+        }
+
+        [Fact]
+        public void SearchFindsSavedReplayByPlayerAndDateAndSelectsIt()
+        {
+            Replay moon = new ReplayParser(this.WriteReplay("m.w3g", "Moon")).Parse();
+            DataProvider.Instance.SaveReplay(moon, new DateTime(2009, 3, 21, 23, 0, 0));
+            DataProvider.Instance.SaveReplay(new ReplayParser(this.WriteReplay("g.w3g", "Grubby")).Parse(), new DateTime(2009, 3, 21));
+            using (var form = new ReplaySearchForm())
+            {
+                form.Show();
+                ListView list = Get<ListView>(form, "lvResults");
+                DateTimePicker from = Get<DateTimePicker>(form, "dtpFrom");
+                DateTimePicker to = Get<DateTimePicker>(form, "dtpTo");
+                Get<TextBox>(form, "txtKeywords").Text = "moon echo";
+                from.Value = to.Value = new DateTime(2009, 3, 21);
+                from.Checked = to.Checked = true;
+                Click(form, "btnSearch_Click");
+                Assert.Single(list.Items);
+
+                list.Items[0].Selected = true;
+                Assert.Equal(moon.Hash, PostOffice.SelectedReplay.Hash);
+                Assert.Equal(moon.Hash, PostOffice.SelectedReplayInfos[0].Hash);
+
+                from.Value = new DateTime(2009, 3, 22);
+                Click(form, "btnSearch_Click");
+                Assert.Empty(list.Items);
+            }
+            PostOffice.SelectedReplay = null;
+            PostOffice.SelectedReplayInfos = null;
+            File.Delete(ReplayParser.GetTempFilePath(moon.Hash));
+        }
+
+        [Fact]
+        public void FirstRunRefusesFolderWithoutWar3AndStoresOneWithIt()
+        {
+            string war3 = Path.Combine(this.dir, "war3");
+            Directory.CreateDirectory(war3);
+            using (var form = new FirstRunForm())
+            {
+                Get<TextBox>(form, "txtPath").Text = war3;
+                Click(form, "btnOK_Click");
+                Assert.False(form.OK);
+
+                File.WriteAllText(Path.Combine(war3, "war3.exe"), "");
+                Click(form, "btnOK_Click");
+                Assert.True(form.OK);
+            }
+            Assert.Equal(war3, ClientSettings.War3Path);
+            Assert.Contains("war3-dir=" + war3, File.ReadAllText(Path.Combine(this.dir, "war3share.settings")));
+        }
+
+        /// <summary>
+        /// Serves "new" at /new and 404 elsewhere on 127.0.0.1; returns the base url.
+        /// </summary>
+        private static HttpListener Serve(out string url)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            url = string.Format("http://127.0.0.1:{0}/", ((IPEndPoint)probe.LocalEndpoint).Port);
+            probe.Stop();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext ctx = listener.GetContext();
+                        byte[] body = Encoding.ASCII.GetBytes("new");
+                        ctx.Response.StatusCode = ctx.Request.Url.AbsolutePath == "/new" ? 200 : 404;
+                        ctx.Response.OutputStream.Write(body, 0, body.Length);
+                        ctx.Response.Close();
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        private static UpdateProgressForm RunUpdate(params string[] namesAndUrls)
+        {
+            var info = new UpgradeInfo();
+            for (int i = 0; i < namesAndUrls.Length; i += 2)
+            {
+                info.Files.Add(new UpgradeFile { Name = namesAndUrls[i], Url = namesAndUrls[i + 1] });
+            }
+            var form = new UpdateProgressForm(info);
+            form.Show();
+            PumpUntil(() => form.DialogResult == DialogResult.OK || Get<Button>(form, "btnCancel").Text == "关闭");
+            return form;
+        }
+
+        [Fact]
+        public void UpdateDownloadsFileKeepingOldAndChangesNothingWhenOneFails()
+        {
+            string name = Path.GetRandomFileName();
+            string target = Path.Combine(Application.StartupPath, name);
+            string url;
+            HttpListener listener = Serve(out url);
+            try
+            {
+                File.WriteAllText(target, "old");
+                using (UpdateProgressForm form = RunUpdate(name, url + "new", name + "2", url + "missing"))
+                {
+                    Assert.Contains("失败", Get<Label>(form, "lblStatus").Text);
+                }
+                Assert.Equal("old", File.ReadAllText(target));
+                Assert.False(File.Exists(target + ".download"));
+
+                using (UpdateProgressForm form = RunUpdate(name, url + "new"))
+                {
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                }
+                Assert.Equal(new[] { "new", "old" }, new[] { File.ReadAllText(target), File.ReadAllText(target + ".old") });
+            }
+            finally
+            {
+                listener.Close();
+                File.Delete(target);
+                File.Delete(target + ".old");
+            }
+        }
+    }
+}
