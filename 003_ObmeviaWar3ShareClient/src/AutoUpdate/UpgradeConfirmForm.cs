@@ -79,6 +79,7 @@ namespace Obmevia.War3Share.Client.AutoUpdate
             this.txtDetails.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.txtDetails.Size = new System.Drawing.Size(416, 200);
             this.txtDetails.TabIndex = 1;
+            this.txtDetails.TabStop = false;
             // 
             // btnOK
             // 

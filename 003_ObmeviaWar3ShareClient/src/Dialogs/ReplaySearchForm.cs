@@ -104,6 +104,7 @@ namespace Obmevia.War3Share.Client.Dialogs
             // dtpFrom
             // 
             this.dtpFrom.Checked = false;
+            this.dtpFrom.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.dtpFrom.Location = new System.Drawing.Point(76, 39);
             this.dtpFrom.Name = "dtpFrom";
             this.dtpFrom.ShowCheckBox = true;
@@ -122,6 +123,7 @@ namespace Obmevia.War3Share.Client.Dialogs
             // dtpTo
             // 
             this.dtpTo.Checked = false;
+            this.dtpTo.Format = System.Windows.Forms.DateTimePickerFormat.Short;
             this.dtpTo.Location = new System.Drawing.Point(337, 39);
             this.dtpTo.Name = "dtpTo";
             this.dtpTo.ShowCheckBox = true;
