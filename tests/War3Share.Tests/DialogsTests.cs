@@ -40,17 +40,17 @@ namespace War3Share.Tests
             Directory.Delete(this.dir, true);
         }
 
-        private static T Get<T>(object form, string field)
+        internal static T Get<T>(object form, string field)
         {
             return (T)form.GetType().GetField(field, Any).GetValue(form);
         }
 
-        private static void Click(object form, string handler)
+        internal static void Click(object form, string handler)
         {
             form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { null, EventArgs.Empty });
         }
 
-        private static void PumpUntil(Func<bool> done)
+        internal static void PumpUntil(Func<bool> done)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!done())

@@ -23,7 +23,7 @@ namespace Obmevia.War3Share.Client.BackgroundTasks
             this.current = current;
             this.total = total;
             this.task = task;
-            percentage = (int)(current * 100 / total);
+            percentage = total > 0 ? (int)(current * 100 / total) : 0;
         }
 
         public long Current

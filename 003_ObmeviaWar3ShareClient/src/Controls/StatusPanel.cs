@@ -158,7 +158,7 @@ namespace Obmevia.War3Share.Client.Controls
 					patchDownloading++;
 
 
-				ctxMap = MapContext.GetMapContext(new KeyValuePair<int, long>(replay.Version, replay.Map.Hash),
+				ctxMap = MapContext.GetMapContext(new KeyValuePair<int, long>(W3xParser.MapHashVersion.GetStorageVersion(replay.Version), replay.Map.Hash),
 					replay.Map.GetName(), replay.Map.Path, true);
 				if (ctxMap.Downloading)
 					mapDowloading++;
