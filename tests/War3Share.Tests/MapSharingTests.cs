@@ -215,6 +215,19 @@ namespace War3Share.Tests
         }
 
         [Fact]
+        public void UnreadableMapFromTheServerIsADownloadError()
+        {
+            this.StartServer(this.mapFile);
+            File.WriteAllText(Path.Combine(this.dir, "data", "maps", "zlib.w3x"), "no map");
+            this.ShowPanel();
+
+            PostOffice.SelectedReplay = this.WriteReplay("Maps\\Test.w3x");
+            PumpUntilIdle();
+
+            Assert.Equal("地图下载出错", this.MapTip());
+        }
+
+        [Fact]
         public void MapManageFormAddsFolderSkippingNonMapsExportsDeletesAndAddsMap()
         {
             string input = Path.Combine(this.dir, "in");

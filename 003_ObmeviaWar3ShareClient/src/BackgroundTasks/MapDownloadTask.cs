@@ -41,7 +41,7 @@ namespace Obmevia.War3Share.Client.BackgroundTasks
             {
                 return new Map(data);
             }
-            catch (W3xParserException e)
+            catch (MpqReader.MpqParserException e)
             {
                 Logger.Instance.Exception(e);
                 return null;
