@@ -45,6 +45,8 @@ namespace War3Share.Tests
             provider.SetValue(null, new DataProvider(Path.Combine(this.dir, "a.db3")));
             ClientSettings.War3Path = war3;
             this.panel = new StatusPanel();
+            this.form.Controls.Add(this.panel);
+            this.form.Show();
         }
 
         public void Dispose()
@@ -90,43 +92,18 @@ namespace War3Share.Tests
                 Path.GetFileName(Path.GetDirectoryName(bin)), "net48", "War3ShareServer.exe");
             this.server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", exe, port, data))
                 { UseShellExecute = false, RedirectStandardOutput = true });
-            this.server.BeginOutputReadLine();
-            Manager().SetConfig("server", "127.0.0.1:" + port);
-            PumpUntil(() =>
-            {
-                try
-                {
-                    new TcpClient("127.0.0.1", port).Close();
-                    return true;
-                }
-                catch (SocketException)
-                {
-                    return false;
-                }
-            });
-        }
-
-        private static ConfigManager Manager()
-        {
-            return (ConfigManager)manager.GetValue(null);
+            // "listening on ..." once it answers
+            this.server.StandardOutput.ReadLine();
+            ((ConfigManager)manager.GetValue(null)).SetConfig("server", "127.0.0.1:" + port);
         }
 
         private Replay WriteReplay(string mapPath)
         {
             var b = new ReplayBuilder(mapPath, (uint)this.hash, 1, "A");
-            b.Player(2, "B");
             b.Slot(1, 0, 0, 0x41);
-            b.Slot(2, 1, 1, 0x42);
-            b.TimeSlot(1000, 1);
             string path = Path.Combine(this.dir, "r.w3g");
             File.WriteAllBytes(path, b.Build(60000));
             return new ReplayParser(path).Parse();
-        }
-
-        private void ShowPanel()
-        {
-            this.form.Controls.Add(this.panel);
-            this.form.Show();
         }
 
         private static void PumpUntilIdle()
@@ -176,7 +153,6 @@ namespace War3Share.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(local));
             File.Copy(this.mapFile, local);
             Replay replay = this.WriteReplay("Maps\\Share\\Test.w3x");
-            this.ShowPanel();
 
             PostOffice.SelectedReplay = replay;
             PumpUntilIdle();
@@ -204,7 +180,6 @@ namespace War3Share.Tests
         {
             this.StartServer(this.mapFile);
             Replay replay = this.WriteReplay("Maps\\Test.w3x");
-            this.ShowPanel();
             PostOffice.SelectedReplayInfos = new List<ReplayInfo> { new FileReplayInfo(replay.FileName) };
 
             Answer(DialogResult.OK);
@@ -219,7 +194,6 @@ namespace War3Share.Tests
         {
             this.StartServer(this.mapFile);
             File.WriteAllText(Path.Combine(this.dir, "data", "maps", "zlib.w3x"), "no map");
-            this.ShowPanel();
 
             PostOffice.SelectedReplay = this.WriteReplay("Maps\\Test.w3x");
             PumpUntilIdle();
