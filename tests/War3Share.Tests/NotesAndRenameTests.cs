@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client;
@@ -37,6 +38,8 @@ namespace War3Share.Tests
 
         public ClientSandbox()
         {
+            // ReplayStatus follows PostOffice from its static constructor, so it must subscribe to the real set.
+            RuntimeHelpers.RunClassConstructor(typeof(ReplayStatus).TypeHandle);
             Directory.CreateDirectory(this.Dir);
             this.Settings = new ConfigManager(Path.Combine(this.Dir, "war3share.settings"));
             object[] fresh = { this.Settings, new EventSet(), new EventSet(), new DataProvider(Path.Combine(this.Dir, "db", "w3sclient.db3")) };
