@@ -174,9 +174,9 @@ namespace Obmevia.War3Share.Client.Controls
 
 		void PostOffice_WatchReplayRequested(object sender, EventArgs e)
 		{			
-			// The selected list is kept for WatchNextReplay. With one entry, that entry is
+			// A copy of the selected list is kept for WatchNextReplay. With one entry, that entry is
 			// removed, so a later "next replay" request finds none.
-			batchWatchList = PostOffice.SelectedReplayInfos;
+			batchWatchList = new List<ReplayInfo>(PostOffice.SelectedReplayInfos);
 			nextReplayInfoToWatchIndex = 0;
 
 			Replay r = null;

@@ -143,7 +143,7 @@ namespace Obmevia.War3Share.Client.DAL
                 key = key.OpenSubKey("Watch Replay!");
                 if (key == null)
                     return false;
-                RegistryKey commandKey = key.OpenSubKey("command");
+                RegistryKey commandKey = key.OpenSubKey("command", true);
                 if (commandKey == null)
                 {
                     commandKey = key.CreateSubKey("command");
@@ -200,8 +200,7 @@ namespace Obmevia.War3Share.Client.DAL
                     key = key.OpenSubKey("shell", true);
                     if (key == null)
                         return;
-                    var list = new List<string>(key.GetSubKeyNames());
-                    if (list.Contains("Watch Replay!"))
+                    if (key.OpenSubKey("Watch Replay!") != null)
                     {
                         key.DeleteSubKeyTree("Watch Replay!");
                     }
@@ -225,7 +224,7 @@ namespace Obmevia.War3Share.Client.DAL
                 key = key.OpenSubKey("War3Share");
                 if (key == null)
                     return false;
-                RegistryKey commandKey = key.OpenSubKey("command");
+                RegistryKey commandKey = key.OpenSubKey("command", true);
                 if (commandKey == null)
                 {
                     commandKey = key.CreateSubKey("command");
@@ -282,8 +281,7 @@ namespace Obmevia.War3Share.Client.DAL
                     key = key.OpenSubKey("shell", true);
                     if (key == null)
                         return;
-                    var list = new List<string>(key.GetSubKeyNames());
-                    if (list.Contains("War3Share"))
+                    if (key.OpenSubKey("War3Share") != null)
                     {
                         key.DeleteSubKeyTree("War3Share");
                     }
