@@ -71,10 +71,15 @@ namespace War3Share.Tests
             return (T)typeof(MainForm).GetField(name, Any).GetValue(this.Main);
         }
 
-        /// <summary>
-        /// Clicks a menu item of the main window; message boxes it shows are closed, their texts returned.
-        /// </summary>
         protected List<string> Click(string item)
+        {
+            return Answer(this.Item<ToolStripItem>(item).PerformClick);
+        }
+
+        /// <summary>
+        /// Runs the action, closing the message boxes it shows; returns their texts.
+        /// </summary>
+        protected static List<string> Answer(Action action)
         {
             var texts = new List<string>();
             using (var timer = new System.Windows.Forms.Timer { Interval = 20 })
@@ -88,7 +93,7 @@ namespace War3Share.Tests
                     }
                 };
                 timer.Start();
-                this.Item<ToolStripItem>(item).PerformClick();
+                action();
             }
             return texts;
         }

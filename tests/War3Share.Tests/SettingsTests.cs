@@ -1,0 +1,117 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Obmevia.War3Share.Client;
+using Obmevia.War3Share.Client.DAL;
+using Obmevia.War3Share.Client.Dialogs;
+using Xunit;
+
+namespace War3Share.Tests
+{
+    public class SettingsTests : ClientTestBase
+    {
+        private static readonly string[] Verbs = { "chkAssociation", "chkOpenWithWar3Share", "chkAutoRun" };
+
+        public SettingsTests()
+        {
+            File.WriteAllText(Path.Combine(this.dir, "war3", "war3.exe"), "");
+        }
+
+        private static T Get<T>(SettingsForm form, string field)
+        {
+            return (T)typeof(SettingsForm).GetField(field, Any).GetValue(form);
+        }
+
+        private static SettingsForm Check(bool value, params string[] boxes)
+        {
+            var form = new SettingsForm();
+            form.Show();
+            foreach (string box in boxes)
+                Get<CheckBox>(form, box).Checked = value;
+            return form;
+        }
+
+        private static object Command(string verb)
+        {
+            RegistryKey key = Registry.ClassesRoot.OpenSubKey(@"War3Share\shell\" + verb + @"\command");
+            return key == null ? null : key.GetValue("");
+        }
+
+        [Fact]
+        public void SettingsFormSavesEveryOptionAndAddsAndRemovesTheRegistryVerbs()
+        {
+            RegistryKey run = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
+            try
+            {
+                using (SettingsForm form = Check(true, new[] { "chkWindowMode", "chkOpenGLMode", "chkAutoKill", "chkSelectReplay", "chkShowResult", "chkAutoSave", "chkAutoRename" }.Concat(Verbs).ToArray()))
+                {
+                    Get<CheckBox>(form, "chkManual").Checked = false;
+                    Get<CheckBox>(form, "chkShowIcons").Checked = false;
+                    Get<CheckBox>(form, "chkIgnoreShortReplays").Checked = false;
+                    Get<ComboBox>(form, "cmbMyRace").SelectedItem = "不死族";
+                    Get<NumericUpDown>(form, "numMaxCountInList").Value = 50;
+                    Assert.Empty(Answer(Get<Button>(form, "btnOK").PerformClick));
+                }
+                string saved = File.ReadAllText(Path.Combine(this.dir, "war3share.settings"));
+                foreach (string line in new[] { "window-mode=True", "opengl-mode=True", "kill-war3=True", "download-patch-when=SelectReplay, WatchReplay", "show-result=True",
+                    "auto-save=True", "auto-rename=True", "show-icons=False", "ignore-short-replays=False", "my-race=Undead", "max-count-in-list=50" })
+                    Assert.Contains(line, saved);
+                Assert.Equal(ReplayStarter.GetMyWatchCommandLine("%1"), Command("Watch Replay!"));
+                Assert.Equal(ReplayStarter.GetMyCommandLine("%1"), Command("War3Share"));
+                Assert.Equal(ReplayStarter.GetStartupCommandLine(), run.GetValue("war3share"));
+
+                // Verbs of a moved program take its new path.
+                Registry.ClassesRoot.OpenSubKey(@"War3Share\shell\Watch Replay!\command", true).SetValue("", "old.exe");
+                using (SettingsForm form = Check(false))
+                {
+                    Assert.All(Verbs, box => Assert.True(Get<CheckBox>(form, box).Checked));
+                    Assert.Equal(ReplayStarter.GetMyWatchCommandLine("%1"), Command("Watch Replay!"));
+                    Verbs.ToList().ForEach(box => Get<CheckBox>(form, box).Checked = false);
+                    Assert.Empty(Answer(Get<Button>(form, "btnOK").PerformClick));
+                }
+                Assert.Null(Registry.ClassesRoot.OpenSubKey(@"War3Share\shell\Watch Replay!"));
+                Assert.Null(Registry.ClassesRoot.OpenSubKey(@"War3Share\shell\War3Share"));
+                Assert.Null(run.GetValue("war3share"));
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(".w3g", false);
+                Registry.ClassesRoot.DeleteSubKeyTree("War3Share", false);
+                run.DeleteValue("war3share", false);
+            }
+        }
+
+        [Fact]
+        public void KeyboardFilterTogglesOfEitherMenuShowInBothAndAreKeptInSettings()
+        {
+            this.Click("mnuDisableWin_Notify");
+            this.Click("mnuHoldAlt");
+            Assert.True(this.Item<ToolStripMenuItem>("mnuDisableWin").Checked && this.Item<ToolStripMenuItem>("mnuHoldAlt_Notify").Checked);
+
+            this.Click("mnuKeyboardFilter_Notify");
+            Assert.False(this.Item<ToolStripMenuItem>("mnuKeyboardFilter").Checked);
+            Assert.False(this.Item<ToolStripMenuItem>("mnuDisableWin").Checked || this.Item<ToolStripMenuItem>("mnuHoldAlt_Notify").Checked);
+            Assert.False(this.Item<ToolStripMenuItem>("mnuWatchNext").Enabled || this.Item<ToolStripMenuItem>("mnuDisableWin_Notify").Enabled);
+            ClientSettings.Save();
+            string saved = File.ReadAllText(Path.Combine(this.dir, "war3share.settings"));
+            Assert.Contains("enable-keyboard-hook=False", saved);
+            Assert.Contains("prevent-win-key=False", saved);
+            Assert.Contains("hold-alt-key=False", saved);
+        }
+
+        [Fact]
+        public void ClosingHidesToTheTrayWhenSetAndTheTrayRestoresAndExits()
+        {
+            ClientSettings.MinimizeWhenClose = true;
+            this.Main.Close();
+            Assert.False(this.Main.Visible || this.Main.IsDisposed);
+
+            this.Click("mnuRestoreWindow_Notify");
+            Assert.True(this.Main.Visible);
+
+            this.Click("mnuExit_Notify");
+            Assert.True(this.Main.IsDisposed);
+        }
+    }
+}
