@@ -128,18 +128,16 @@ namespace War3Share.Tests
             ReplayStarter.KillWar3Process();
             if (this.server != null)
                 this.server.Kill();
+            base.Dispose();
             foreach (int v in GameVersion.GetSupportedVersions())
                 File.Delete(GameVersion.GetPatchPath(v));
             if (!this.hadLocal)
                 Directory.Delete(this.local, true);
-            base.Dispose();
         }
 
-        private string LocalPatch(int version)
+        private void LocalPatch(int version)
         {
-            string patch = GameVersion.GetPatchPath(version);
-            File.Copy(Path.Combine(this.dir, "data", "gamepatch", version + ".zip"), patch);
-            return patch;
+            File.Copy(Path.Combine(this.dir, "data", "gamepatch", version + ".zip"), GameVersion.GetPatchPath(version));
         }
 
         private string[] War3Log(int lines)
@@ -170,6 +168,7 @@ namespace War3Share.Tests
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            // The stand-in server says "listening" once it serves.
             this.server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}/War3ShareServer/bin/Release/net48/War3ShareServer.exe\" {1} \"{2}/data\"", Stubs, port, this.dir)) { UseShellExecute = false, RedirectStandardOutput = true });
             this.server.StandardOutput.ReadLine();
             this.settings.SetConfig("server", "127.0.0.1:" + port);

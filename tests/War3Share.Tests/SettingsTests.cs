@@ -23,12 +23,12 @@ namespace War3Share.Tests
             return (T)typeof(SettingsForm).GetField(field, Any).GetValue(form);
         }
 
-        private static SettingsForm Check(bool value, params string[] boxes)
+        private static SettingsForm Open(params string[] checkedBoxes)
         {
             var form = new SettingsForm();
             form.Show();
-            foreach (string box in boxes)
-                Get<CheckBox>(form, box).Checked = value;
+            foreach (string box in checkedBoxes)
+                Get<CheckBox>(form, box).Checked = true;
             return form;
         }
 
@@ -44,7 +44,7 @@ namespace War3Share.Tests
             RegistryKey run = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run");
             try
             {
-                using (SettingsForm form = Check(true, new[] { "chkWindowMode", "chkOpenGLMode", "chkAutoKill", "chkSelectReplay", "chkShowResult", "chkAutoSave", "chkAutoRename" }.Concat(Verbs).ToArray()))
+                using (SettingsForm form = Open(new[] { "chkWindowMode", "chkOpenGLMode", "chkAutoKill", "chkSelectReplay", "chkShowResult", "chkAutoSave", "chkAutoRename" }.Concat(Verbs).ToArray()))
                 {
                     Get<CheckBox>(form, "chkManual").Checked = false;
                     Get<CheckBox>(form, "chkShowIcons").Checked = false;
@@ -63,7 +63,7 @@ namespace War3Share.Tests
 
                 // Verbs of a moved program take its new path.
                 Registry.ClassesRoot.OpenSubKey(@"War3Share\shell\Watch Replay!\command", true).SetValue("", "old.exe");
-                using (SettingsForm form = Check(false))
+                using (SettingsForm form = Open())
                 {
                     Assert.All(Verbs, box => Assert.True(Get<CheckBox>(form, box).Checked));
                     Assert.Equal(ReplayStarter.GetMyWatchCommandLine("%1"), Command("Watch Replay!"));
