@@ -28,12 +28,7 @@ namespace War3Share.Tests
 
         private byte[] ReplayBytes(string opponent)
         {
-            var b = new ReplayBuilder("Maps\\(2)EchoIsles.w3x", 0x1234, 1, "A");
-            b.Player(2, opponent);
-            b.Slot(1, 0, 0, 0x41);
-            b.Slot(2, 1, 1, 0x42);
-            b.TimeSlot(1000, 1);
-            return b.Build(60000);
+            return ReplayBuilder.TwoPlayers("Maps\\(2)EchoIsles.w3x", 0x1234, opponent, 60000);
         }
 
         private Replay ParseFile(string opponent)

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -15,63 +13,28 @@ using Obmevia.War3Share.Client.Dialogs;
 using Obmevia.War3Share.Utility;
 using Obmevia.War3Share.W3gParser;
 using Xunit;
+using static War3Share.Tests.ClientSandbox;
 
 namespace War3Share.Tests
 {
     public class DialogsTests : IDisposable
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
-        private readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        private readonly object oldManager = typeof(ClientSettings).GetField("manager", Any).GetValue(null);
-        private readonly object oldProvider = typeof(DataProvider).GetField("instance", Any).GetValue(null);
+        private readonly ClientSandbox sandbox = new ClientSandbox();
+        private readonly string dir;
 
         public DialogsTests()
         {
-            Directory.CreateDirectory(this.dir);
-            typeof(ClientSettings).GetField("manager", Any).SetValue(null, new ConfigManager(Path.Combine(this.dir, "war3share.settings")));
-            typeof(DataProvider).GetField("instance", Any).SetValue(null, new DataProvider(Path.Combine(this.dir, "db", "w3sclient.db3")));
+            this.dir = this.sandbox.Dir;
         }
 
         public void Dispose()
         {
-            typeof(ClientSettings).GetField("manager", Any).SetValue(null, this.oldManager);
-            typeof(DataProvider).GetField("instance", Any).SetValue(null, this.oldProvider);
-            Directory.Delete(this.dir, true);
-        }
-
-        internal static T Get<T>(object form, string field)
-        {
-            return (T)form.GetType().GetField(field, Any).GetValue(form);
-        }
-
-        internal static void Click(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, Any).Invoke(form, new object[] { null, EventArgs.Empty });
-        }
-
-        internal static void PumpUntil(Func<bool> done)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out");
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            this.sandbox.Dispose();
         }
 
         private string WriteReplay(string path, string opponent)
         {
-            var b = new ReplayBuilder("Maps\\(2)EchoIsles.w3x", 0x1234, 1, "A");
-            b.Player(2, opponent);
-            b.Slot(1, 0, 0, 0x41);
-            b.Slot(2, 1, 1, 0x42);
-            b.TimeSlot(1000, 1);
-            path = Path.Combine(this.dir, path);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, b.Build(60000));
-            return path;
+            return ClientSandbox.Write(Path.Combine(this.dir, path), "Maps\\(2)EchoIsles.w3x", opponent, 60000);
         }
 
         [Fact]

@@ -5,8 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client;
 using Obmevia.War3Share.Client.Controls;
@@ -14,6 +12,7 @@ using Obmevia.War3Share.Client.DAL;
 using Obmevia.War3Share.Client.ShareContext;
 using Obmevia.War3Share.W3xParser;
 using Xunit;
+using static War3Share.Tests.ClientSandbox;
 
 namespace War3Share.Tests
 {
@@ -22,35 +21,26 @@ namespace War3Share.Tests
     /// </summary>
     public abstract class ClientTestBase : IDisposable
     {
-        protected const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
-        protected readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly ClientSandbox sandbox = new ClientSandbox();
+        protected readonly string dir;
         private protected readonly ConfigManager settings;
-        private readonly object oldManager = typeof(ClientSettings).GetField("manager", Any).GetValue(null);
-        private readonly object oldProvider = typeof(DataProvider).GetField("instance", Any).GetValue(null);
         private MainForm form;
 
         protected ClientTestBase()
         {
+            this.dir = this.sandbox.Dir;
+            this.settings = this.sandbox.Settings;
             Directory.CreateDirectory(Path.Combine(this.dir, "war3"));
-            this.settings = new ConfigManager(Path.Combine(this.dir, "war3share.settings"));
             this.settings.SetConfig("war3-dir", Path.Combine(this.dir, "war3"));
             this.settings.SetConfig("last-dir", this.dir);
             this.settings.SetConfig("server", "127.0.0.1:1");
-            typeof(ClientSettings).GetField("manager", Any).SetValue(null, this.settings);
-            typeof(DataProvider).GetField("instance", Any).SetValue(null, new DataProvider(Path.Combine(this.dir, "db", "w3sclient.db3")));
         }
 
         public virtual void Dispose()
         {
-            PumpUntil(() => TaskManager.Instance.CurrentTask == null);
             if (this.form != null)
                 this.form.Dispose();
-            PostOffice.SelectedReplay = null;
-            PostOffice.SelectedReplayInfos = null;
-            typeof(ClientSettings).GetField("manager", Any).SetValue(null, this.oldManager);
-            typeof(DataProvider).GetField("instance", Any).SetValue(null, this.oldProvider);
-            Directory.Delete(this.dir, true);
+            this.sandbox.Dispose();
         }
 
         protected MainForm Main
@@ -96,17 +86,6 @@ namespace War3Share.Tests
                 action();
             }
             return texts;
-        }
-
-        protected static void PumpUntil(Func<bool> done)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20), "timed out");
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
         }
     }
 

@@ -15,35 +15,27 @@ using Obmevia.War3Share.Client.ShareContext;
 using Obmevia.War3Share.W3gParser;
 using Obmevia.War3Share.W3xParser;
 using Xunit;
-using static War3Share.Tests.DialogsTests;
+using static War3Share.Tests.ClientSandbox;
 
 namespace War3Share.Tests
 {
     public class MapSharingTests : IDisposable
     {
-        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
         private static readonly FieldInfo provider = typeof(DataProvider).GetField("instance", Any);
-        private static readonly FieldInfo manager = typeof(ClientSettings).GetField("manager", Any);
 
-        private readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly ClientSandbox sandbox = new ClientSandbox();
+        private readonly string dir;
         private readonly string mapFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "zlib.w3x");
         private readonly long hash;
-        private readonly object oldManager = manager.GetValue(null);
-        private readonly object oldProvider = provider.GetValue(null);
         private readonly Form form = new Form();
         private readonly StatusPanel panel;
         private Process server;
 
         public MapSharingTests()
         {
+            this.dir = this.sandbox.Dir;
             this.hash = new Map(this.mapFile).GetHash(18);
-            string war3 = Path.Combine(this.dir, "war3");
-            Directory.CreateDirectory(war3);
-            File.WriteAllText(Path.Combine(war3, "war3.exe"), "");
-            File.WriteAllText(Path.Combine(war3, "game.dll"), "");
-            manager.SetValue(null, new ConfigManager(Path.Combine(this.dir, "war3share.settings")));
-            provider.SetValue(null, new DataProvider(Path.Combine(this.dir, "a.db3")));
-            ClientSettings.War3Path = war3;
+            File.WriteAllText(Path.Combine(this.sandbox.War3(), "game.dll"), "");
             this.panel = new StatusPanel();
             this.form.Controls.Add(this.panel);
             this.form.Show();
@@ -51,27 +43,12 @@ namespace War3Share.Tests
 
         public void Dispose()
         {
-            // The panel lives as long as the program; here it leaves the static events before they fire again.
-            foreach (object source in new object[] { typeof(PostOffice), typeof(ClientSettings), TaskManager.Instance })
-            {
-                Type type = source as Type ?? source.GetType();
-                foreach (EventInfo e in type.GetEvents())
-                {
-                    MethodInfo handler = typeof(StatusPanel).GetMethod(type.Name + "_" + e.Name, Any);
-                    if (handler != null)
-                        e.RemoveEventHandler(source is Type ? null : source, Delegate.CreateDelegate(e.EventHandlerType, this.panel, handler));
-                }
-            }
             this.form.Dispose();
-            PostOffice.SelectedReplay = null;
-            PostOffice.SelectedReplayInfos = null;
             if (this.server != null)
                 this.server.Kill();
             ((IDictionary)typeof(MapContext).GetField("maps", Any).GetValue(null)).Clear();
             ((IDictionary)typeof(GamePatchContext).GetField("patches", Any).GetValue(null)).Clear();
-            manager.SetValue(null, this.oldManager);
-            provider.SetValue(null, this.oldProvider);
-            Directory.Delete(this.dir, true);
+            this.sandbox.Dispose();
         }
 
         /// <summary>
@@ -94,7 +71,7 @@ namespace War3Share.Tests
                 { UseShellExecute = false, RedirectStandardOutput = true });
             // "listening on ..." once it answers
             this.server.StandardOutput.ReadLine();
-            ((ConfigManager)manager.GetValue(null)).SetConfig("server", "127.0.0.1:" + port);
+            this.sandbox.Settings.SetConfig("server", "127.0.0.1:" + port);
         }
 
         private Replay WriteReplay(string mapPath)

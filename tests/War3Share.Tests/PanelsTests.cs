@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client;
 using Obmevia.War3Share.Client.Controls;
@@ -15,27 +14,21 @@ namespace War3Share.Tests
 {
     public class PanelsTests : IDisposable
     {
-        private static readonly FieldInfo provider = typeof(DataProvider).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
-        private readonly string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly ClientSandbox sandbox = new ClientSandbox();
         private readonly string replays;
         private readonly Form form = new Form { Size = new Size(1000, 700) };
 
         public PanelsTests()
         {
-            this.replays = Path.Combine(this.dir, "war3", "replay");
+            this.replays = Path.Combine(this.sandbox.War3(), "replay");
             Directory.CreateDirectory(this.replays);
-            File.WriteAllText(Path.Combine(this.dir, "war3", "war3.exe"), "");
             File.WriteAllBytes(Path.Combine(this.replays, "a.w3g"), ReplayParserTests.MeleeReplay());
-            ClientSettings.Load();
-            ClientSettings.War3Path = Path.Combine(this.dir, "war3");
-            provider.SetValue(null, new DataProvider(Path.Combine(this.dir, "w3sclient.db3")));
         }
 
         public void Dispose()
         {
             this.form.Dispose();
-            provider.SetValue(null, null);
-            Directory.Delete(this.dir, true);
+            this.sandbox.Dispose();
         }
 
         private static T Find<T>(Control root) where T : Control
@@ -95,32 +88,24 @@ namespace War3Share.Tests
             PlayersPanel players = new PlayersPanel { Dock = DockStyle.Bottom };
             this.form.Controls.AddRange(new Control[] { details, basic, players });
             this.form.Show();
-            bool observersChat = ClientSettings.ShowObserversChat;
             ClientSettings.ShowObserversChat = false;
-            try
-            {
-                PostOffice.SelectedReplay = new FileReplayInfo(Path.Combine(this.replays, "a.w3g")).GetReplay();
-                Assert.Contains("(2)EchoIsles", Find<ListView>(basic).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+            PostOffice.SelectedReplay = new FileReplayInfo(Path.Combine(this.replays, "a.w3g")).GetReplay();
+            Assert.Contains("(2)EchoIsles", Find<ListView>(basic).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
 
-                // A hidden tab is filled when it is shown.
-                TabControl tabs = Find<TabControl>(details);
-                ListView chats = Find<ListView>(Find<ChatsPanel>(details));
-                Assert.Empty(chats.Items);
-                tabs.SelectedIndex = 1;
-                Assert.Equal(new[] { "gl hf", "push" }, chats.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text));
+            // A hidden tab is filled when it is shown.
+            TabControl tabs = Find<TabControl>(details);
+            ListView chats = Find<ListView>(Find<ChatsPanel>(details));
+            Assert.Empty(chats.Items);
+            tabs.SelectedIndex = 1;
+            Assert.Equal(new[] { "gl hf", "push" }, chats.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text));
 
-                tabs.SelectedIndex = 9;
-                ListView actions = Find<ListView>(Find<ActionTypesPanel>(details));
-                Assert.Equal(new[] { "操作类型", "A", "B" }, actions.Columns.Cast<ColumnHeader>().Select(c => c.Text));
-                Assert.Equal("5", actions.Items[(int)ActionType.Build].SubItems[1].Text);
+            tabs.SelectedIndex = 9;
+            ListView actions = Find<ListView>(Find<ActionTypesPanel>(details));
+            Assert.Equal(new[] { "操作类型", "A", "B" }, actions.Columns.Cast<ColumnHeader>().Select(c => c.Text));
+            Assert.Equal("5", actions.Items[(int)ActionType.Build].SubItems[1].Text);
 
-                Find<ListView>(players).Items[1].Checked = false;
-                Assert.Equal(new[] { "操作类型", "A" }, actions.Columns.Cast<ColumnHeader>().Select(c => c.Text));
-            }
-            finally
-            {
-                ClientSettings.ShowObserversChat = observersChat;
-            }
+            Find<ListView>(players).Items[1].Checked = false;
+            Assert.Equal(new[] { "操作类型", "A" }, actions.Columns.Cast<ColumnHeader>().Select(c => c.Text));
         }
     }
 }

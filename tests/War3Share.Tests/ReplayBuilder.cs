@@ -136,6 +136,19 @@ namespace War3Share.Tests
         }
 
         /// <summary>
+        /// A game of A (human) against opponent (orc) on the map with that checksum.
+        /// </summary>
+        public static byte[] TwoPlayers(string map, uint checksum, string opponent, int length)
+        {
+            var b = new ReplayBuilder(map, checksum, 1, "A");
+            b.Player(2, opponent);
+            b.Slot(1, 0, 0, 0x41);
+            b.Slot(2, 1, 1, 0x42);
+            b.TimeSlot(1000, 1);
+            return b.Build(length);
+        }
+
+        /// <summary>
         /// An ability action (0x10 to 0x14) with the order's id; a four-letter id like "hfoo".
         /// </summary>
         public static byte[] Ability(byte action, string id)

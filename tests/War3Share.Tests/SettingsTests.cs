@@ -6,6 +6,7 @@ using Obmevia.War3Share.Client;
 using Obmevia.War3Share.Client.DAL;
 using Obmevia.War3Share.Client.Dialogs;
 using Xunit;
+using static War3Share.Tests.ClientSandbox;
 
 namespace War3Share.Tests
 {
@@ -16,11 +17,6 @@ namespace War3Share.Tests
         public SettingsTests()
         {
             File.WriteAllText(Path.Combine(this.dir, "war3", "war3.exe"), "");
-        }
-
-        private static T Get<T>(SettingsForm form, string field)
-        {
-            return (T)typeof(SettingsForm).GetField(field, Any).GetValue(form);
         }
 
         private static SettingsForm Open(params string[] checkedBoxes)

@@ -16,14 +16,6 @@ namespace Obmevia.War3Share.Client.Controls
 			{
 				components.Dispose();
 			}
-			PostOffice.SelectedReplayChanged -= this.PostOffice_SelectedReplayChanged;
-			PostOffice.WatchReplayRequested -= this.PostOffice_WatchReplayRequested;
-			PostOffice.DownloadMapsAndPatchesRequested -= this.PostOffice_DownloadMapsAndPatchesRequested;
-			PostOffice.WatchNextReplayRequesed -= this.PostOffice_WatchNextReplayRequesed;
-			TaskManager.Instance.TaskStarted -= this.TaskManager_TaskStarted;
-			TaskManager.Instance.TaskProgress -= this.TaskManager_TaskProgress;
-			TaskManager.Instance.TaskFinished -= this.TaskManager_TaskFinished;
-			DAL.ClientSettings.OfflineModeChanged -= this.ClientSettings_OfflineModeChanged;
 			base.Dispose(disposing);
 		}
 

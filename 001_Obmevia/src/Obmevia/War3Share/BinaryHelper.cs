@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace Obmevia.War3Share
 {
@@ -11,12 +9,9 @@ namespace Obmevia.War3Share
         /// </summary>
         public static string ReadSZString(BinaryReader reader)
         {
-            var bytes = new List<byte>();
-            for (byte current = reader.ReadByte(); current != 0; current = reader.ReadByte())
-            {
-                bytes.Add(current);
-            }
-            return Encoding.UTF8.GetString(bytes.ToArray());
+            string value;
+            W3gParser.ParserUtility.ReadString(reader, out value);
+            return value;
         }
 
         /// <summary>
