@@ -117,6 +117,7 @@ namespace War3Share.Tests
             Assert.Equal(42, saved.Hash);
             Assert.Equal(ReplayParser.GetTempFilePath(42), saved.FileName);
             Assert.Equal("5", saved.CustomData["Rating"]);
+            File.Delete(saved.FileName);
         }
 
         [Fact]
