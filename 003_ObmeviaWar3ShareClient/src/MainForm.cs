@@ -166,6 +166,8 @@ namespace Obmevia.War3Share.Client
             {
                 f.ShowDialog();
             }
+            // The list shows the current folder again with the new names.
+            PostOffice.CurrentDirectory = PostOffice.CurrentDirectory;
         }
 
         private void mnuStartGame_Click(object sender, EventArgs e)

@@ -5,9 +5,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Web;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client;
 using Obmevia.War3Share.Client.AutoUpdate;
+using Obmevia.War3Share.Client.Controls;
 using Obmevia.War3Share.Client.DAL;
 using Obmevia.War3Share.Client.Dialogs;
 using Obmevia.War3Share.Utility;
@@ -40,8 +42,10 @@ namespace War3Share.Tests
         [Fact]
         public void RenameSettingsPreviewAsTypedAndSavedForMassRename()
         {
-            string file = this.WriteReplay("r.w3g", "B");
-            using (var form = new RenameSettingsForm(new ReplayParser(file).Parse()))
+            string replays = Path.Combine(this.sandbox.War3(), "replay");
+            string file = ClientSandbox.Write(Path.Combine(replays, "r.w3g"), "Maps\\(2)EchoIsles.w3x", "B", 60000);
+            Replay replay = new ReplayParser(file).Parse();
+            using (var form = new RenameSettingsForm(replay))
             {
                 Get<TextBox>(form, "txtPlayerTemplate").Text = "<name>";
                 Get<TextBox>(form, "txtReplayTemplate").Text = "<map>_<teams>";
@@ -49,8 +53,33 @@ namespace War3Share.Tests
                 Click(form, "btnOK_Click");
             }
 
-            Assert.Equal(1, RenameOptions.GetOptions().RenameFile(file));
-            Assert.True(File.Exists(Path.Combine(this.dir, "(2)EchoIsles_A-vs-B.w3g")));
+            ClientSettings.LastDirectory = replays;
+            using (var main = new Form())
+            {
+                var selector = new ReplaySelector { Dock = DockStyle.Fill };
+                main.Controls.Add(selector);
+                main.Show();
+                DataGridView grid = Get<DataGridView>(selector, "dataGridView1");
+                Answer(() =>
+                {
+                    Click(Get<Control>(selector, "directoryTreeView1"), "mnuMassRename_Click");
+                    return true;
+                }, f =>
+                {
+                    Click(f, "btnOK_Click");
+                    PumpUntil(() => Get<Button>(f, "btnClose").Enabled);
+                    Click(f, "btnClose_Click");
+                });
+                string renamed = Path.Combine(replays, "(2)EchoIsles_A-vs-B.w3g");
+                Assert.True(File.Exists(renamed));
+                Assert.Equal("(2)EchoIsles_A-vs-B", grid.Rows[0].Cells[2].Value);
+
+                // A row whose file is gone, once the cache has let it go, selects nothing.
+                File.Move(renamed, file);
+                HttpRuntime.Cache.Remove(replay.Hash.ToString());
+                grid.Rows[0].Selected = true;
+                Assert.Null(PostOffice.SelectedReplay);
+            }
         }
 
         [Fact]

@@ -107,6 +107,7 @@ namespace War3Share.Tests
             ReplayStarter.KillWar3Process();
             if (this.server != null)
                 this.server.Kill();
+            typeof(ClientSettings).GetField("offline", Any).SetValue(null, false);
             base.Dispose();
             foreach (int v in GameVersion.GetSupportedVersions())
                 File.Delete(GameVersion.GetPatchPath(v));
@@ -166,7 +167,7 @@ namespace War3Share.Tests
             Map map = Map.Parse(Path.Combine(Path.GetDirectoryName(typeof(GameTests).Assembly.Location), "Data", "zlib.w3x"));
             DataProvider.Instance.SaveMap(map);
             DataProvider.Instance.AddMapCache(18, map.GetHash(18));
-            string[] files = new[] { "B", "C" }.Select(name =>
+            string[] files = new[] { "D", "B", "C" }.Select(name =>
             {
                 var b = new ReplayBuilder("Maps\\Test\\t.w3x", (uint)map.GetHash(18), 1, "A");
                 b.Player(2, name);
@@ -174,23 +175,28 @@ namespace War3Share.Tests
                 b.Slot(2, 1, 1, 0x42);
                 b.TimeSlot(1000, 1);
                 string file = Path.Combine(this.dir, name + ".w3g");
-                File.WriteAllBytes(file, b.Build(60000));
+                File.WriteAllBytes(file, b.Build(60000, name == "D" ? 18 : 20));
                 return file;
             }).ToArray();
             Button watch = (Button)typeof(ReplayCommandPanel).GetField("btnWatch", Any).GetValue(this.Item<ReplayCommandPanel>("replayCommandPanel1"));
 
-            PostOffice.NotifyOpenFileRequested(files[0]);
+            PostOffice.NotifyOpenFileRequested(files[1]);
             watch.PerformClick();
             Assert.Equal(new[] { "B.w3g" }, this.War3Log(1).Select(Path.GetFileName));
             Assert.Equal(20, GameVersion.War3Version);
             Assert.Equal(map.GetHash(18), Map.Parse(Path.Combine(this.dir, "war3", "Maps", "Test", "t.w3x")).GetHash(18));
             Assert.Single(PostOffice.SelectedReplayInfos);
 
+            // Offline, D (1.18) waits for its patch; once it is there, "next" comes back to it.
+            typeof(ClientSettings).GetField("offline", Any).SetValue(null, true);
             PostOffice.SelectedReplayInfos = files.Select(f => (ReplayInfo)new FileReplayInfo(f)).ToList();
             watch.PerformClick();
             Assert.Empty(this.Click("mnuWatchNext"));
+            this.LocalPatch(18);
+            Assert.Empty(this.Click("mnuWatchNext"));
             Assert.Equal(new[] { "当前没有可观看的录像了." }, this.Click("mnuWatchNext"));
-            Assert.Equal(new[] { "B.w3g", "B.w3g", "C.w3g" }, this.War3Log(3).Select(Path.GetFileName));
+            Assert.Equal(new[] { "B.w3g", "B.w3g", "C.w3g", "D.w3g" }, this.War3Log(4).Select(Path.GetFileName));
+            Assert.Equal(18, GameVersion.War3Version);
         }
 
         [Fact]

@@ -52,6 +52,21 @@ namespace War3Share.Tests
                 Assert.Equal(new[] { "4", "决赛" }, new[] { info.CustomData["Rating"], info.CustomData["Tags"] });
                 Assert.Equal(replay.Hash, saved.Single().Hash);
                 Assert.Equal("决赛", PostOffice.SelectedReplay.CustomData["Tags"]);
+
+                // A note on a renamed saved replay leaves its row's name and save time.
+                box.War3();
+                var selector = new ReplaySelector();
+                form.Controls.Add(selector);
+                DataProvider.Instance.RenameReplay(replay.Hash, "决赛录像");
+                PostOffice.CurrentDirectory = null;
+                ClientSandbox.Answer(note, f =>
+                {
+                    ClientSandbox.Get<TextBox>(f, "txtTags").Text = "冠军";
+                    f.DialogResult = DialogResult.OK;
+                });
+                DataGridViewRow row = ClientSandbox.Get<DataGridView>(selector, "dataGridView1").Rows[0];
+                Assert.Equal(new object[] { "决赛录像", info.Time }, new[] { row.Cells[2].Value, row.Cells[6].Value });
+                Assert.Equal("冠军", ((ReplayInfo)row.Tag).CustomData["Tags"]);
             }
         }
 

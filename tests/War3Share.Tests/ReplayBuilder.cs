@@ -6,7 +6,7 @@ using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 namespace War3Share.Tests
 {
     /// <summary>
-    /// Writes a classic W3G replay (version 1.20) record by record: game record and players, then
+    /// Writes a classic W3G replay (version 1.20 unless Build is given another) record by record: game record and players, then
     /// slots, then replay data; Build packs it into one zlib block behind the header.
     /// </summary>
     internal class ReplayBuilder
@@ -103,7 +103,7 @@ namespace War3Share.Tests
             this.w.Write(0);
         }
 
-        public byte[] Build(int length)
+        public byte[] Build(int length, int version = 20)
         {
             this.Start(0);
             byte[] plain = new byte[8192];
@@ -123,7 +123,7 @@ namespace War3Share.Tests
             h.Write(plain.Length);
             h.Write(1);
             h.Write(Encoding.ASCII.GetBytes("PX3W"));
-            h.Write(20);
+            h.Write(version);
             h.Write((ushort)6052);
             h.Write((ushort)0x8000);
             h.Write(length);

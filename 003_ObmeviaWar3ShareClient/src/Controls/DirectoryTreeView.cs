@@ -296,6 +296,8 @@ namespace Obmevia.War3Share.Client.Controls
                 {
                     form.ShowDialog();
                 }
+                // The list shows the current folder again with the new names.
+                PostOffice.CurrentDirectory = PostOffice.CurrentDirectory;
             }
         }
 

@@ -416,6 +416,11 @@ namespace Obmevia.War3Share.Client.Controls
                 {
                     Logger.Instance.Exception(ex);
                 }
+                catch (IOException ex)
+                {
+                    // The file was renamed or deleted since the list was filled.
+                    Logger.Instance.Exception(ex);
+                }
             }
             // Setting the same replay again would reset the checked players.
             if (replay != PostOffice.SelectedReplay)
@@ -601,11 +606,8 @@ namespace Obmevia.War3Share.Client.Controls
             {
                 foreach (DataGridViewRow row in this.FindRows(info.Hash))
                 {
-                    // A saved replay's row takes the new info; a file's row keeps its file.
-                    if (info.IsFile == ((ReplayInfo)row.Tag).IsFile)
-                    {
-                        row.Tag = info;
-                    }
+                    // The row keeps its file, or its saved name and time, and takes the new notes.
+                    ((ReplayInfo)row.Tag).UpdateCustomData(info.CustomData);
                     row.SetValues(GetValues((ReplayInfo)row.Tag));
                 }
             }

@@ -76,20 +76,17 @@ namespace Obmevia.War3Share.Client.Controls
 		{
 			ReplayStarter.KillWar3Process();
 
-			// tryTimes caps the search: the index wraps to 0 once past the end, and the loop stops
-			// when tryTimes reaches the list length. With an empty list the first pass breaks at
-			// once and the "no replay" message is shown.
+			// tryTimes caps the search: every entry is tried once, from nextReplayInfoToWatchIndex
+			// on, the index wrapping to 0 once past the end. With an empty list nothing is tried and
+			// the "no replay" message is shown.
 			int tryTimes = 0;
 			W3gParser.Replay r = null;
 			bool can = false;
-			while (true)
+			while (tryTimes < batchWatchList.Count)
 			{
 				tryTimes++;
 				if (nextReplayInfoToWatchIndex >= batchWatchList.Count)
-					if (tryTimes >= batchWatchList.Count)
-						break;
-					else
-						nextReplayInfoToWatchIndex = 0;
+					nextReplayInfoToWatchIndex = 0;
 
 				r = batchWatchList[nextReplayInfoToWatchIndex].GetReplay();
 				if (r != null)
