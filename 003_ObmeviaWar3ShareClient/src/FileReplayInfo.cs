@@ -28,6 +28,11 @@ namespace Obmevia.War3Share.Client
 
         public override Replay GetReplay()
         {
+            // A file renamed or deleted since the list was filled gives no replay.
+            if (!File.Exists(this.fileName))
+            {
+                return null;
+            }
             // The cache is keyed by hash; a copy elsewhere or the name before a rename is parsed anew.
             Replay replay = this.hash == 0 ? null : ReplayCache.Get(this.hash);
             if (replay == null || replay.FileName != this.fileName)

@@ -337,6 +337,8 @@ namespace Obmevia.War3Share.Client
             {
                 dlg.ShowDialog();
             }
+            // The list shows the current folder again without the deleted files.
+            PostOffice.CurrentDirectory = PostOffice.CurrentDirectory;
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Web;
+using System.Linq;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client;
 using Obmevia.War3Share.Client.AutoUpdate;
@@ -43,6 +43,7 @@ namespace War3Share.Tests
         public void RenameSettingsPreviewAsTypedAndSavedForMassRename()
         {
             string replays = Path.Combine(this.sandbox.War3(), "replay");
+            File.WriteAllText(Path.Combine(ClientSettings.War3Path, "game.dll"), "");
             string file = ClientSandbox.Write(Path.Combine(replays, "r.w3g"), "Maps\\(2)EchoIsles.w3x", "B", 60000);
             Replay replay = new ReplayParser(file).Parse();
             using (var form = new RenameSettingsForm(replay))
@@ -57,7 +58,7 @@ namespace War3Share.Tests
             using (var main = new Form())
             {
                 var selector = new ReplaySelector { Dock = DockStyle.Fill };
-                main.Controls.Add(selector);
+                main.Controls.AddRange(new Control[] { selector, new StatusPanel(), new ReplayCommandPanel() });
                 main.Show();
                 DataGridView grid = Get<DataGridView>(selector, "dataGridView1");
                 Answer(() =>
@@ -74,11 +75,13 @@ namespace War3Share.Tests
                 Assert.True(File.Exists(renamed));
                 Assert.Equal("(2)EchoIsles_A-vs-B", grid.Rows[0].Cells[2].Value);
 
-                // A row whose file is gone, once the cache has let it go, selects nothing.
+                // A row whose file is gone selects nothing, and watching or saving it does nothing.
                 File.Move(renamed, file);
-                HttpRuntime.Cache.Remove(replay.Hash.ToString());
                 grid.Rows[0].Selected = true;
                 Assert.Null(PostOffice.SelectedReplay);
+                PostOffice.NotifyRequestWatchReplay();
+                PostOffice.NotifyRequestSaveReplays();
+                Assert.False(DataProvider.Instance.IsReplaySaved(replay.Hash));
             }
         }
 
@@ -86,22 +89,37 @@ namespace War3Share.Tests
         public void MassSaveSavesFolderWithSubfoldersDeletesSavedAndSkipsUnreadable()
         {
             ClientSettings.DeleteAfterSave = true;
-            string top = this.WriteReplay(Path.Combine("in", "a.w3g"), "B");
-            string sub = this.WriteReplay(Path.Combine("in", "sub", "c.w3g"), "C");
-            string bad = Path.Combine(this.dir, "in", "bad.w3g");
+            string replays = Path.Combine(this.sandbox.War3(), "replay");
+            string top = ClientSandbox.Write(Path.Combine(replays, "a.w3g"), "Maps\\(2)EchoIsles.w3x", "B", 60000);
+            string sub = ClientSandbox.Write(Path.Combine(replays, "sub", "c.w3g"), "Maps\\(2)EchoIsles.w3x", "C", 60000);
+            string bad = Path.Combine(replays, "bad.w3g");
             File.WriteAllBytes(bad, new byte[] { 1, 2, 3 });
             var saved = new List<Replay>();
             EventHandler<ReplayEventArgs> onSaved = (s, e) => saved.Add(e.Replay);
             PostOffice.ReplaySaved += onSaved;
+            ClientSettings.LastDirectory = replays;
             try
             {
-                using (var form = new MassSaveForm(Path.Combine(this.dir, "in")))
+                using (var main = new Form())
                 {
-                    form.Show();
-                    Get<CheckBox>(form, "chkInculdeSubDirectory").Checked = true;
-                    Click(form, "btnOK_Click");
-                    PumpUntil(() => Get<Button>(form, "btnClose").Enabled);
-                    Assert.Contains("共收藏了2个录像", Get<Label>(form, "lblMessage").Text);
+                    var selector = new ReplaySelector { Dock = DockStyle.Fill };
+                    main.Controls.Add(selector);
+                    main.Show();
+                    DataGridView grid = Get<DataGridView>(selector, "dataGridView1");
+                    Answer(() =>
+                    {
+                        Click(Get<Control>(selector, "directoryTreeView1"), "mnuMassSave_Click");
+                        return true;
+                    }, form =>
+                    {
+                        Get<CheckBox>(form, "chkInculdeSubDirectory").Checked = true;
+                        Click(form, "btnOK_Click");
+                        PumpUntil(() => Get<Button>(form, "btnClose").Enabled);
+                        Assert.Contains("共收藏了2个录像", Get<Label>(form, "lblMessage").Text);
+                        Click(form, "btnClose_Click");
+                    });
+                    // The list shows the folder as it now is: only the unreadable file is left.
+                    Assert.Equal(new object[] { "bad" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[2].Value));
                 }
             }
             finally

@@ -310,6 +310,8 @@ namespace Obmevia.War3Share.Client.Controls
                 {
                     form.ShowDialog();
                 }
+                // The list shows the current folder again without the deleted files.
+                PostOffice.CurrentDirectory = PostOffice.CurrentDirectory;
             }
         }
     }

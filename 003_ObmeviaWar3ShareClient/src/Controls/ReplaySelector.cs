@@ -416,11 +416,6 @@ namespace Obmevia.War3Share.Client.Controls
                 {
                     Logger.Instance.Exception(ex);
                 }
-                catch (IOException ex)
-                {
-                    // The file was renamed or deleted since the list was filled.
-                    Logger.Instance.Exception(ex);
-                }
             }
             // Setting the same replay again would reset the checked players.
             if (replay != PostOffice.SelectedReplay)
