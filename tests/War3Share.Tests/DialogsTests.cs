@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using System.Linq;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client;
 using Obmevia.War3Share.Client.AutoUpdate;
@@ -39,12 +39,29 @@ namespace War3Share.Tests
             return ClientSandbox.Write(Path.Combine(this.dir, path), "Maps\\(2)EchoIsles.w3x", opponent, 60000);
         }
 
+        /// <summary>
+        /// Shows a ReplaySelector on main at ClientSettings.LastDirectory and runs a menu item of its
+        /// folder tree, answering the dialog it opens. Returns the replay list.
+        /// </summary>
+        private static DataGridView RunTreeMenu(Form main, string handler, Action<Form> answer)
+        {
+            var selector = new ReplaySelector { Dock = DockStyle.Fill };
+            main.Controls.Add(selector);
+            main.Show();
+            Answer(() =>
+            {
+                Click(Get<Control>(selector, "directoryTreeView1"), handler);
+                return true;
+            }, answer);
+            return Get<DataGridView>(selector, "dataGridView1");
+        }
+
         [Fact]
         public void RenameSettingsPreviewAsTypedAndSavedForMassRename()
         {
             string replays = Path.Combine(this.sandbox.War3(), "replay");
             File.WriteAllText(Path.Combine(ClientSettings.War3Path, "game.dll"), "");
-            string file = ClientSandbox.Write(Path.Combine(replays, "r.w3g"), "Maps\\(2)EchoIsles.w3x", "B", 60000);
+            string file = this.WriteReplay(Path.Combine(replays, "r.w3g"), "B");
             Replay replay = new ReplayParser(file).Parse();
             using (var form = new RenameSettingsForm(replay))
             {
@@ -57,15 +74,8 @@ namespace War3Share.Tests
             ClientSettings.LastDirectory = replays;
             using (var main = new Form())
             {
-                var selector = new ReplaySelector { Dock = DockStyle.Fill };
-                main.Controls.AddRange(new Control[] { selector, new StatusPanel(), new ReplayCommandPanel() });
-                main.Show();
-                DataGridView grid = Get<DataGridView>(selector, "dataGridView1");
-                Answer(() =>
-                {
-                    Click(Get<Control>(selector, "directoryTreeView1"), "mnuMassRename_Click");
-                    return true;
-                }, f =>
+                main.Controls.AddRange(new Control[] { new StatusPanel(), new ReplayCommandPanel() });
+                DataGridView grid = RunTreeMenu(main, "mnuMassRename_Click", f =>
                 {
                     Click(f, "btnOK_Click");
                     PumpUntil(() => Get<Button>(f, "btnClose").Enabled);
@@ -90,8 +100,8 @@ namespace War3Share.Tests
         {
             ClientSettings.DeleteAfterSave = true;
             string replays = Path.Combine(this.sandbox.War3(), "replay");
-            string top = ClientSandbox.Write(Path.Combine(replays, "a.w3g"), "Maps\\(2)EchoIsles.w3x", "B", 60000);
-            string sub = ClientSandbox.Write(Path.Combine(replays, "sub", "c.w3g"), "Maps\\(2)EchoIsles.w3x", "C", 60000);
+            string top = this.WriteReplay(Path.Combine(replays, "a.w3g"), "B");
+            string sub = this.WriteReplay(Path.Combine(replays, "sub", "c.w3g"), "C");
             string bad = Path.Combine(replays, "bad.w3g");
             File.WriteAllBytes(bad, new byte[] { 1, 2, 3 });
             var saved = new List<Replay>();
@@ -102,15 +112,7 @@ namespace War3Share.Tests
             {
                 using (var main = new Form())
                 {
-                    var selector = new ReplaySelector { Dock = DockStyle.Fill };
-                    main.Controls.Add(selector);
-                    main.Show();
-                    DataGridView grid = Get<DataGridView>(selector, "dataGridView1");
-                    Answer(() =>
-                    {
-                        Click(Get<Control>(selector, "directoryTreeView1"), "mnuMassSave_Click");
-                        return true;
-                    }, form =>
+                    DataGridView grid = RunTreeMenu(main, "mnuMassSave_Click", form =>
                     {
                         Get<CheckBox>(form, "chkInculdeSubDirectory").Checked = true;
                         Click(form, "btnOK_Click");
