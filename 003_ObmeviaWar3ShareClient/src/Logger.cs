@@ -43,7 +43,7 @@ namespace Obmevia.War3Share.Client
             {
                 // Fields are time, category, thread name and message. The thread name is empty for
                 // unnamed threads.
-                buffer.Add(string.Format("{0} {1} \t{2}\t {3}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss:fff"), category, Thread.CurrentThread.Name, message));
+                buffer.Add(string.Format("{0} {1} \t{2}\t {3}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss:fff"), category, Thread.CurrentThread.Name, message));
             }
             finally
             {
@@ -143,7 +143,7 @@ namespace Obmevia.War3Share.Client
             }
         }
 
-        private static Logger instance = null;
+        private static Logger instance = new Logger();
 
         /// <summary>
         /// Only flushes. The logger can still be used afterwards.

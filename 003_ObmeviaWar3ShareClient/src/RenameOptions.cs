@@ -344,11 +344,10 @@ namespace Obmevia.War3Share.Client
             {
                 try
                 {
-                    // Only "True" or "False", in any case, will parse. Any other text throws
-                    // FormatException, which is not caught here.
+                    // Only "True" or "False", in any case, will parse. Any other text gives false.
                     result.winnerFirst = Convert.ToBoolean(parts[4]);
                 }
-                catch (InvalidCastException)
+                catch (FormatException)
                 {
                     result.winnerFirst = false;
                 }
@@ -359,7 +358,7 @@ namespace Obmevia.War3Share.Client
                 {
                     result.subDirIncluded = Convert.ToBoolean(parts[5]);
                 }
-                catch (InvalidCastException ex)
+                catch (FormatException ex)
                 {
                     Logger.Instance.Exception(ex);
                     result.subDirIncluded = false;

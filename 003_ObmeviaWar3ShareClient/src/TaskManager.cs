@@ -168,7 +168,10 @@ namespace Obmevia.War3Share.Client
             }
             lock (currentTaskLocker)
             {
-                finishedTasks.Add(currentTask);
+                lock (finishedTasks)
+                {
+                    finishedTasks.Add(currentTask);
+                }
                 currentTask = null;
             }
             // Chains to the next pending task, on whatever thread raised TaskFinished.

@@ -4,8 +4,11 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client;
@@ -107,6 +110,38 @@ namespace War3Share.Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
+        }
+
+        /// <summary>
+        /// Answers every request to the listener, on a free 127.0.0.1 port, with body(); gives
+        /// the server setting (host:port).
+        /// </summary>
+        public static string Serve(HttpListener listener, Func<string> body)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    for (HttpListenerContext ctx; (ctx = listener.GetContext()) != null; ctx.Response.Close())
+                    {
+                        byte[] data = Encoding.UTF8.GetBytes(body());
+                        ctx.Response.OutputStream.Write(data, 0, data.Length);
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            return "127.0.0.1:" + port;
         }
 
         /// <summary>

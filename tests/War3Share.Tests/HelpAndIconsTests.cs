@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Obmevia.War3Share.Client.AutoUpdate;
 using Obmevia.War3Share.Client.Controls.Common;
@@ -38,44 +35,23 @@ namespace War3Share.Tests
         {
             string exe = typeof(AutoUpdater).Assembly.Location;
             string current = "w3s-" + Path.GetRandomFileName(), older = "w3s-" + Path.GetRandomFileName(), missing = "w3s-" + Path.GetRandomFileName();
+            string unversioned = "w3s-" + Path.GetRandomFileName();
             File.Copy(exe, Path.Combine(Application.StartupPath, current));
             File.Copy(exe, Path.Combine(Application.StartupPath, older));
+            File.WriteAllText(Path.Combine(Application.StartupPath, unversioned), "text");
             string manifest = "--[version]1.5.0.0\n" + current + "\t1.4.2867.29090\t1\thttp://127.0.0.1/a\n";
             var listener = new HttpListener();
             try
             {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/client/", port));
-                listener.Start();
-                new Thread(() =>
-                {
-                    try
-                    {
-                        for (HttpListenerContext ctx; (ctx = listener.GetContext()) != null; ctx.Response.Close())
-                        {
-                            byte[] body = Encoding.UTF8.GetBytes(manifest);
-                            ctx.Response.OutputStream.Write(body, 0, body.Length);
-                        }
-                    }
-                    catch (HttpListenerException)
-                    {
-                    }
-                    catch (ObjectDisposedException)
-                    {
-                    }
-                }) { IsBackground = true }.Start();
-
                 using (var box = new ClientSandbox())
                 {
-                    box.Settings.SetConfig("server", "127.0.0.1:" + port);
+                    box.Settings.SetConfig("server", ClientSandbox.Serve(listener, () => manifest));
                     box.Settings.SetConfig("extension", "txt");
                     Assert.False(new AutoUpdater().IsNewVersionAviable());
                     Assert.InRange(new DateTime(ClientSettings.LastUpdateCheckTime), DateTime.Now.AddMinutes(-1), DateTime.Now);
 
-                    manifest += older + "\t1.5.0.0\t1\thttp://127.0.0.1/b\n" + missing + "\t1.5.0.0\t1\thttp://127.0.0.1/c\n";
+                    manifest += older + "\t1.5.0.0\t1\thttp://127.0.0.1/b\n" + missing + "\t1.5.0.0\t1\thttp://127.0.0.1/c\n"
+                        + unversioned + "\t1.5.0.0\t1\thttp://127.0.0.1/d\n";
                     var updater = new AutoUpdater();
                     Assert.True(updater.IsNewVersionAviable());
                     string details = null;
@@ -86,6 +62,7 @@ namespace War3Share.Tests
                     }));
                     Assert.Contains(older, details);
                     Assert.Contains(missing, details);
+                    Assert.Contains(unversioned, details);
                     Assert.DoesNotContain(current, details);
 
                     ClientSettings.UpdateWithoutAlert = true;
@@ -97,6 +74,7 @@ namespace War3Share.Tests
                 listener.Close();
                 File.Delete(Path.Combine(Application.StartupPath, current));
                 File.Delete(Path.Combine(Application.StartupPath, older));
+                File.Delete(Path.Combine(Application.StartupPath, unversioned));
             }
         }
 

@@ -179,6 +179,24 @@ namespace War3Share.Tests
         }
 
         [Fact]
+        public void ServerAnswerThatIsNeitherTrueNorFalseCountsAsAMissingMap()
+        {
+            var listener = new HttpListener();
+            try
+            {
+                this.sandbox.Settings.SetConfig("server", Serve(listener, () => "busy"));
+                PostOffice.SelectedReplay = this.WriteReplay("Maps\\Test.w3x");
+                PumpUntilIdle();
+                Assert.True(DataProvider.Instance.IsMapInMissedCache(18, this.hash));
+                Assert.StartsWith("本地和服务器上都不存在所需地图", this.MapTip());
+            }
+            finally
+            {
+                listener.Close();
+            }
+        }
+
+        [Fact]
         public void MapManageFormAddsFolderSkippingNonMapsExportsDeletesAndAddsMap()
         {
             string input = Path.Combine(this.dir, "in");

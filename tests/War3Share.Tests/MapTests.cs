@@ -63,6 +63,17 @@ namespace War3Share.Tests
             Assert.Throws<MpqParserException>(() => new MpqArchive(new MemoryStream(data)).OpenFile("war3map.j"));
         }
 
+        [Fact]
+        public void MinimapOfAnotherFormatOrWithDamagedImageDataIsNull()
+        {
+            byte[] blp = File.ReadAllBytes(DataPath("map/war3mapMap.blp"));
+            for (int i = 160; i < blp.Length; i++)
+                blp[i] = 1;
+            Assert.Null(BlpImageHandler.FromBlp(blp));
+            blp[4] = 1;
+            Assert.Null(Obmevia.War3Share.Components.W3xParser.W3xParser.BlpImageHandler.FromBlp(blp));
+        }
+
         private static string DataPath(string name)
         {
             return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name);

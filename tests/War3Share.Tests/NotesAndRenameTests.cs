@@ -100,6 +100,8 @@ namespace War3Share.Tests
                 box.War3();
                 ClientSettings.AutoRenameLastReplay = true;
                 ClientSettings.AutoSaveReplay = true;
+                // Flags other than True/False read as false.
+                ClientSettings.RenameOptions = "<name>######+######_vs_######<teams>######是######否";
                 using (var watcher = new ReplayFileWatcher())
                 {
                     string dir = Path.Combine(box.Dir, "in");

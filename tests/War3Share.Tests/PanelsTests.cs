@@ -106,6 +106,10 @@ namespace War3Share.Tests
 
             Find<ListView>(players).Items[1].Checked = false;
             Assert.Equal(new[] { "操作类型", "A" }, actions.Columns.Cast<ColumnHeader>().Select(c => c.Text));
+
+            // A selection made elsewhere also unchecks.
+            PostOffice.SelectedPlayers = PostOffice.SelectedReplay.Players.Skip(1).Take(1).ToList();
+            Assert.Equal(new[] { false, true }, Find<ListView>(players).Items.Cast<ListViewItem>().Select(i => i.Checked));
         }
     }
 }

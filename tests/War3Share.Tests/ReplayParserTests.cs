@@ -130,6 +130,7 @@ namespace War3Share.Tests
             b.Chat(1, 0, "-apem");
             b.TimeSlot(1000, 1, B.Ability(0x10, "E002"), B.Ability(0x10, "A04B"), B.Ability(0x10, "Aamk"),
                 Cache("1", "1", 7), Cache("1", "4", 2), Cache("7", "2", 3));
+            b.TimeSlot(0, 2, B.Ability(0x10, "Edem"), B.Ability(0x10, "AEbl"));
             Replay r = new ReplayParser(Write(b.Build(1000))).Parse();
 
             Assert.True(r.IsDota);
@@ -140,6 +141,7 @@ namespace War3Share.Tests
             Assert.Equal(3, r.Players[1].Death);
             Assert.Equal(2, a.Heroes["E002"].Level);
             Assert.Equal(new[] { ItemType.Hero, ItemType.Skill, ItemType.Skill }, a.BuildOrders.Select(o => o.Type).ToArray());
+            Assert.Equal(new[] { "AEbl" }, r.Players[1].Heroes["Edem"].GetAbilityNames());
         }
 
         [Fact]

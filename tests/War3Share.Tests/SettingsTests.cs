@@ -57,11 +57,16 @@ namespace War3Share.Tests
                 Assert.Equal(ReplayStarter.GetMyCommandLine("%1"), Command("War3Share"));
                 Assert.Equal(ReplayStarter.GetStartupCommandLine(), run.GetValue("war3share"));
 
-                // Verbs of a moved program take its new path.
+                // Verbs of a moved program take its new path; a verb without its command gets it back.
                 Registry.ClassesRoot.OpenSubKey(@"War3Share\shell\Watch Replay!\command", true).SetValue("", "old.exe");
+                Registry.ClassesRoot.DeleteSubKeyTree(@"War3Share\shell\War3Share\command");
                 using (SettingsForm form = Open())
                 {
                     Assert.All(Verbs, box => Assert.True(Get<CheckBox>(form, box).Checked));
+                    Assert.Equal(ReplayStarter.GetMyWatchCommandLine("%1"), Command("Watch Replay!"));
+                    Assert.Equal(ReplayStarter.GetMyCommandLine("%1"), Command("War3Share"));
+                    Registry.ClassesRoot.DeleteSubKeyTree(@"War3Share\shell\Watch Replay!\command");
+                    Assert.True(ClientSettings.FileAssociation);
                     Assert.Equal(ReplayStarter.GetMyWatchCommandLine("%1"), Command("Watch Replay!"));
                     Verbs.ToList().ForEach(box => Get<CheckBox>(form, box).Checked = false);
                     Assert.Empty(Answer(Get<Button>(form, "btnOK").PerformClick));
@@ -75,6 +80,23 @@ namespace War3Share.Tests
                 Registry.ClassesRoot.DeleteSubKeyTree(".w3g", false);
                 Registry.ClassesRoot.DeleteSubKeyTree("War3Share", false);
                 run.DeleteValue("war3share", false);
+            }
+        }
+
+        [Fact]
+        public void RejectedWar3FolderKeepsTheSettingsFormOpenWithItsEdits()
+        {
+            using (SettingsForm form = Open("chkWindowMode"))
+            {
+                Get<TextBox>(form, "txtWar3Path").Text = this.dir;
+                Assert.Single(Answer(Get<Button>(form, "btnOK").PerformClick));
+                Assert.True(form.Visible);
+                Assert.False(ClientSettings.WindowMode);
+
+                Get<TextBox>(form, "txtWar3Path").Text = Path.Combine(this.dir, "war3");
+                Assert.Empty(Answer(Get<Button>(form, "btnOK").PerformClick));
+                Assert.False(form.Visible);
+                Assert.True(ClientSettings.WindowMode);
             }
         }
 

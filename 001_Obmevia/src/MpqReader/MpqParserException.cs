@@ -20,7 +20,7 @@ namespace MpqReader
         { }
 
         public MpqParserException(Exception ex)
-            : base()
+            : base(ex.Message, ex)
         { }
 
     }

@@ -63,7 +63,8 @@ namespace Obmevia.War3Share.Client.AutoUpdate
                 if (File.Exists(path))
                 {
                     var version = FileVersionInfo.GetVersionInfo(path);
-                    var currentVersion = new Version(version.FileVersion);
+                    // A file without a version resource counts as older than any listed version.
+                    var currentVersion = new Version(version.FileVersion ?? "0.0");
                     if (file.Version > currentVersion)
                     {
                         list.Add(file);

@@ -8,7 +8,6 @@ namespace Obmevia.War3Share.Client.BackgroundTasks
         protected override void Work()
         {
             string url = GetDownloadUrl();
-            client = new WebClient();
             // Handlers are attached before the download begins so no progress or completion event
             // is missed.
             client.DownloadProgressChanged += DownloadProgressChanged;

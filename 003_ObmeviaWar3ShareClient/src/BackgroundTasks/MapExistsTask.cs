@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Text;
@@ -23,7 +24,7 @@ namespace Obmevia.War3Share.Client.BackgroundTasks
         protected override object ParseResult(byte[] data) {
             try {
                 return bool.Parse(Encoding.Default.GetString(data));
-            } catch (WebException e) {
+            } catch (FormatException e) {
                 Logger.Instance.Info("download failed: {0}", e.Message);
                 return false;
             }

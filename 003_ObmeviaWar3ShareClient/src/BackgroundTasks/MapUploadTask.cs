@@ -31,7 +31,6 @@ namespace Obmevia.War3Share.Client.BackgroundTasks
                 map.GetHash(18),
                 ClientSettings.ServerExtension);
 
-            client = new WebClient();
             client.UploadProgressChanged += UploadProgressChanged;
             client.UploadDataCompleted += UploadCompleted;
 

@@ -237,10 +237,20 @@ namespace Obmevia.War3Share.Client.Controls
                             Logger.Instance.Error("error on get sub dirs of {0}", this.GetPath());
                             Logger.Instance.Exception(ex);
                         }
+                        catch (UnauthorizedAccessException ex)
+                        {
+                            Logger.Instance.Error("error on get sub dirs of {0}", this.GetPath());
+                            Logger.Instance.Exception(ex);
+                        }
+                        catch (IOException ex)
+                        {
+                            Logger.Instance.Error("error on get sub dirs of {0}", this.GetPath());
+                            Logger.Instance.Exception(ex);
+                        }
                         break;
                 }
-                // Set even after a logged ArgumentException, so a failed listing is not retried
-                // until a refresh.
+                // Set even after a logged error, so a failed listing is not retried until a
+                // refresh.
                 childrenLoaded = true;
             }
         }

@@ -228,8 +228,8 @@ namespace Obmevia.War3Share.Client.Controls
 
             if (!raiseEvent)
             {
-                // Reattached before returning; if the selection is marshalled through BeginInvoke
-                // it runs later, after reattachment, and the event still fires.
+                // Reattached before returning; a selection marshalled to the UI thread has already
+                // run by then, so the event does not fire.
                 treeView1.AfterSelect += treeView1_AfterSelect;
             }
 
@@ -246,8 +246,8 @@ namespace Obmevia.War3Share.Client.Controls
             else
             {
                 // Marshalled to the UI thread because TreeView may only be touched from the thread
-                // that created it.
-                this.BeginInvoke(new MethodInvoker(() => SelectNode(node)));
+                // that created it; Invoke waits for it, so GoToDirectory's handler detach holds.
+                this.Invoke(new MethodInvoker(() => SelectNode(node)));
             }
         }
 

@@ -402,9 +402,9 @@ namespace Obmevia.War3Share.Client.Controls
 			if (replay == null)
 				return;
 
-			// Selecting a replay only starts a patch download when the SelectReplay flag is set in
-			// DownloadMode. The map check uses only the offline setting.
-			bool download = (ClientSettings.DownloadMode & DownloadAts.SelectReplay) == DownloadAts.SelectReplay;
+			// Selecting a replay only starts a patch download when online and the SelectReplay flag
+			// is set in DownloadMode. The map check uses only the offline setting.
+			bool download = !ClientSettings.OfflineMode && (ClientSettings.DownloadMode & DownloadAts.SelectReplay) == DownloadAts.SelectReplay;
 			GamePatchContext ctx = GamePatchContext.GetPatchContext(replay.Version, download);
 
 			// The first matching state wins, so downloading is reported over downloaded, matching

@@ -132,7 +132,7 @@ namespace Obmevia.War3Share.Client.DAL
             get
             {
                 RegistryKey key = Registry.ClassesRoot.OpenSubKey(".w3g", false);
-                if (key == null)
+                if (key == null || key.GetValue("") == null)
                     return false;
                 key = Registry.ClassesRoot.OpenSubKey((string)key.GetValue(""));
                 if (key == null)
@@ -140,7 +140,7 @@ namespace Obmevia.War3Share.Client.DAL
                 key = key.OpenSubKey("shell");
                 if (key == null)
                     return false;
-                key = key.OpenSubKey("Watch Replay!");
+                key = key.OpenSubKey("Watch Replay!", true);
                 if (key == null)
                     return false;
                 RegistryKey commandKey = key.OpenSubKey("command", true);
@@ -161,7 +161,7 @@ namespace Obmevia.War3Share.Client.DAL
             {
                 if (value)
                 {
-                    RegistryKey key = Registry.ClassesRoot.OpenSubKey(".w3g", false);
+                    RegistryKey key = Registry.ClassesRoot.OpenSubKey(".w3g", true);
                     if (key == null)
                     {
                         key = Registry.ClassesRoot.CreateSubKey(".w3g");
@@ -171,7 +171,7 @@ namespace Obmevia.War3Share.Client.DAL
                         key.SetValue("", "War3Share");
                     }
                     string name = (string)key.GetValue("");
-                    key = Registry.ClassesRoot.OpenSubKey(name);
+                    key = Registry.ClassesRoot.OpenSubKey(name, true);
                     if (key == null)
                     {
                         key = Registry.ClassesRoot.CreateSubKey(name);
@@ -213,7 +213,7 @@ namespace Obmevia.War3Share.Client.DAL
             get
             {
                 RegistryKey key = Registry.ClassesRoot.OpenSubKey(".w3g", false);
-                if (key == null)
+                if (key == null || key.GetValue("") == null)
                     return false;
                 key = Registry.ClassesRoot.OpenSubKey((string)key.GetValue(""));
                 if (key == null)
@@ -221,7 +221,7 @@ namespace Obmevia.War3Share.Client.DAL
                 key = key.OpenSubKey("shell");
                 if (key == null)
                     return false;
-                key = key.OpenSubKey("War3Share");
+                key = key.OpenSubKey("War3Share", true);
                 if (key == null)
                     return false;
                 RegistryKey commandKey = key.OpenSubKey("command", true);
@@ -242,7 +242,7 @@ namespace Obmevia.War3Share.Client.DAL
             {
                 if (value)
                 {
-                    RegistryKey key = Registry.ClassesRoot.OpenSubKey(".w3g", false);
+                    RegistryKey key = Registry.ClassesRoot.OpenSubKey(".w3g", true);
                     if (key == null)
                     {
                         key = Registry.ClassesRoot.CreateSubKey(".w3g");
@@ -252,7 +252,7 @@ namespace Obmevia.War3Share.Client.DAL
                         key.SetValue("", "War3Share");
                     }
                     string name = (string)key.GetValue("");
-                    key = Registry.ClassesRoot.OpenSubKey(name);
+                    key = Registry.ClassesRoot.OpenSubKey(name, true);
                     if (key == null)
                     {
                         key = Registry.ClassesRoot.CreateSubKey(name);

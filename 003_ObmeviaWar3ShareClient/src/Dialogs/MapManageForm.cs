@@ -191,6 +191,11 @@ namespace Obmevia.War3Share.Client.Dialogs
                 Logger.Instance.Exception(ex);
                 MessageBox.Show(ex.Message);
             }
+            catch (UnauthorizedAccessException ex)
+            {
+                Logger.Instance.Exception(ex);
+                MessageBox.Show(ex.Message);
+            }
             catch (ContractBrokenException ex)
             {
                 Logger.Instance.Exception(ex);

@@ -627,20 +627,24 @@ namespace Obmevia.War3Share.Client.Dialogs
         }
 
         /// <summary>
-        /// The dialog closes with OK even when Apply returned early on a rejected path.
+        /// The dialog stays open when Apply rejected the path, so the user can correct it.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
-            Apply();
+            if (!Apply())
+            {
+                return;
+            }
 
             DialogResult = DialogResult.OK;
             Close();
         }
 
         /// <summary>
-        /// Writes every control back to ClientSettings and saves once at the end.
+        /// Writes every control back to ClientSettings and saves once at the end; false when the
+        /// path was rejected.
         /// </summary>
-        private void Apply()
+        private bool Apply()
         {
             try
             {
@@ -651,7 +655,7 @@ namespace Obmevia.War3Share.Client.Dialogs
             catch (PathSettingException ex)
             {
                 MessageBox.Show(ex.Message);
-                return;
+                return false;
             }
             ClientSettings.WindowMode = chkWindowMode.Checked;
             ClientSettings.OpenGLMode = chkOpenGLMode.Checked;
@@ -727,6 +731,7 @@ namespace Obmevia.War3Share.Client.Dialogs
                 MessageBox.Show("注册表操作失败，可能是被杀毒软件阻止。\r\n" + err.Message);
             }
             ClientSettings.Save();
+            return true;
         }
 
         private void btnApply_Click(object sender, EventArgs e)

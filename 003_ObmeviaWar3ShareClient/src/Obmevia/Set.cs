@@ -161,7 +161,11 @@ namespace Obmevia
 		}
 		public override int GetHashCode()
 		{
-			return this.elements.GetHashCode();
+			// Combined without order, so equal sets give equal codes.
+			int hash = 0;
+			foreach (T item in this.elements.Keys)
+				hash ^= item.GetHashCode();
+			return hash;
 		}
 		public override string ToString()
 		{

@@ -245,7 +245,7 @@ namespace Obmevia.War3Share.Client.ShareContext
 				}
 				else
 				{
-					result.hasError = false;
+					result.hasError = true;
 					result.errorMessage = "上传失败.";
 				}
 				result.uploading = false;

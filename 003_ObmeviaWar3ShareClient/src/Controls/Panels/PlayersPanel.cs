@@ -48,6 +48,10 @@ namespace Obmevia.War3Share.Client.Controls.Panels
                 {
                     item.Checked = true;
                 }
+                else
+                {
+                    item.Checked = false;
+                }
             }
 
             this.listView1.ItemChecked += this.listView1_ItemChecked;
@@ -81,6 +85,7 @@ namespace Obmevia.War3Share.Client.Controls.Panels
             foreach (LinkedLabel label in this.labels)
             {
                 this.Controls.Remove(label);
+                label.Dispose();
             }
             this.labels.Clear();
         }

@@ -8,9 +8,9 @@ namespace Obmevia.War3Share.W3gParser
     {
         internal static string StringFromUInt(uint number)
         {
-            // Values outside this range cannot have a letter as the first byte; the lower bound is
-            // 0x41000000 ('A' then zeros), and such values yield null.
-            if (number < 1090519040 || number > 2046820352)
+            // Values outside this range cannot have a letter as the first byte; the bounds are
+            // 0x41000000 ('A' then zeros) and 0x7AFFFFFF ('z' then 0xFF), and such values yield null.
+            if (number < 1090519040 || number > 2063597567)
             {
                 return null;
             }

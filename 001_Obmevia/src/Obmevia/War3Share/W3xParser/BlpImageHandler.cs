@@ -8,8 +8,8 @@ using MpqReader;
 namespace Obmevia.War3Share.W3xParser
 {
     /// <summary>
-    /// Builds a System.Drawing image from BLP data. Only format 0 is decoded; other formats give
-    /// null.
+    /// Builds a System.Drawing image from BLP data. Only format 0 is decoded; other formats and
+    /// damaged image data give null.
     /// </summary>
     public class BlpImageHandler
     {
@@ -124,7 +124,9 @@ namespace Obmevia.War3Share.W3xParser
 
                                 ms.Position = 0;
 
-                                Bitmap map = new Bitmap(ms, true);
+                                // The bitmap keeps reading its stream, so it gets a copy that is
+                                // not disposed here.
+                                Bitmap map = new Bitmap(new MemoryStream(ms.ToArray()), true);
                                 if (map.PixelFormat == PixelFormat.Format24bppRgb)
                                 {
                                     Rectangle rect = new Rectangle(0, 0, map.Width, map.Height);
@@ -157,6 +159,10 @@ namespace Obmevia.War3Share.W3xParser
                         }
                     }
                     catch (IOException)
+                    {
+                        return null;
+                    }
+                    catch (ArgumentException)
                     {
                         return null;
                     }

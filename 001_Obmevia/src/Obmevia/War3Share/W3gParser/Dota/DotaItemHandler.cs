@@ -1097,7 +1097,7 @@ namespace Obmevia.War3Share.W3gParser.Dota
 				case "A0ME":
 				case "AEbl":
 				case "ANbl":
-					return "A0BC";
+					return "AEbl";
 				case "A0K9":
 				case "A0PL":
 				case "A0RW":
@@ -1188,9 +1188,9 @@ namespace Obmevia.War3Share.W3gParser.Dota
 					return "A04Y";
 				case "A08O":
 					return "A05X";
+				case "ANs1":
 				case "ANs2":
 				case "ANs3":
-				case "ANs4":
 					return "ANsy";
 				case "A0MY":
 				case "Aven":

@@ -62,8 +62,7 @@ namespace Obmevia.War3Share.Components.W3xParser.W3xParser
                         mipmapSizes[i] = r.ReadInt32();
                     }
 
-                    // Only compression type 0 is decoded here; for any other type nothing is
-                    // written, so Image.FromStream receives an empty stream.
+                    // Only compression type 0 is decoded here; any other type gives null.
                     if (compressionType == 0)
                     {
                         int jpgHeaderSize = r.ReadInt32();
@@ -83,9 +82,13 @@ namespace Obmevia.War3Share.Components.W3xParser.W3xParser
                         byte[] imageData = ReadBlock(r, mipmapSizes[0]);
                         ms.Write(imageData, 0, imageData.Length);
                     }
+                    else
+                    {
+                        return null;
+                    }
 
-                    ms.Position = 0;
-                    return Image.FromStream(ms, true, true);
+                    // The image keeps reading its stream, so it gets a copy that is not disposed here.
+                    return Image.FromStream(new MemoryStream(ms.ToArray()), true, true);
                 }
             }
         }
