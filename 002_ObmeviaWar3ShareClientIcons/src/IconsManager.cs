@@ -76,7 +76,9 @@ namespace Obmevia.War3Share.Client.Icons
                     // the list a second time.
                     if (dotaImageList == null)
                     {
-                        dotaImageList = new ImageList();
+                        // Filled before it is published, so a thread that skips the lock never
+                        // sees a partly filled list.
+                        var list = new ImageList();
 
                         var assm = Assembly.GetAssembly(typeof(IconsManager));
                         var resNames = assm.GetManifestResourceNames();
@@ -89,10 +91,11 @@ namespace Obmevia.War3Share.Client.Icons
                                 using (var stream = assm.GetManifestResourceStream(name))
                                 {
                                     var bitmap = Image.FromStream(stream) as Bitmap;
-                                    dotaImageList.Images.Add(name, bitmap);
+                                    list.Images.Add(name, bitmap);
                                 }
                             }
                         }
+                        dotaImageList = list;
                     }
                 }
             }
@@ -106,7 +109,9 @@ namespace Obmevia.War3Share.Client.Icons
                 {
                     if (meleeImageList == null)
                     {
-                        meleeImageList = new ImageList();
+                        // Filled before it is published, so a thread that skips the lock never
+                        // sees a partly filled list.
+                        var list = new ImageList();
 
                         var assm = Assembly.GetAssembly(typeof(IconsManager));
                         var resNames = assm.GetManifestResourceNames();
@@ -117,10 +122,11 @@ namespace Obmevia.War3Share.Client.Icons
                                 using (var stream = assm.GetManifestResourceStream(name))
                                 {
                                     var bitmap = Image.FromStream(stream) as Bitmap;
-                                    meleeImageList.Images.Add(name, bitmap);
+                                    list.Images.Add(name, bitmap);
                                 }
                             }
                         }
+                        meleeImageList = list;
                     }
                 }
             }
