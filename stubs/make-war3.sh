@@ -35,7 +35,7 @@ if [ ! -f "$OUT/1.$VERSION/game.dll" ]; then
 fi
 mkdir -p "$TARGET/replay" "$TARGET/Maps"
 cp "$OUT/war3.exe" "$OUT/1.$VERSION/game.dll" "$TARGET/"
-for dir in "$STUBS"/../003_ObmeviaWar3ShareClient/bin/*/net48; do
+for dir in "$STUBS"/../Obmevia.War3Share.Client/bin/*/net48; do
     if [ -d "$dir" ]; then cp "$OUT/libWININET.so" "$dir/"; fi
 done
 # The Windows Run key that every Windows registry has (ClientSettings.RunAtWindowsStart), in Mono's registry.
