@@ -90,8 +90,7 @@ namespace Obmevia.War3Share.Client.Icons
                             {
                                 using (var stream = assm.GetManifestResourceStream(name))
                                 {
-                                    var bitmap = Image.FromStream(stream) as Bitmap;
-                                    list.Images.Add(name, bitmap);
+                                    list.Images.Add(name, Image.FromStream(stream));
                                 }
                             }
                         }
@@ -121,8 +120,7 @@ namespace Obmevia.War3Share.Client.Icons
                             {
                                 using (var stream = assm.GetManifestResourceStream(name))
                                 {
-                                    var bitmap = Image.FromStream(stream) as Bitmap;
-                                    list.Images.Add(name, bitmap);
+                                    list.Images.Add(name, Image.FromStream(stream));
                                 }
                             }
                         }
