@@ -26,9 +26,7 @@ namespace Obmevia.War3Share.Client.Controls
                         break;
                 }
 
-                Control parent = target.Parent;
-
-                target = parent;
+                target = target.Parent;
             }
             while (target != null);
 

@@ -79,8 +79,7 @@ namespace Obmevia.War3Share.Client.Dialogs
             // The icon comes from resources at load time, so it stays out of the designer code.
             this.Icon = Properties.Resources.history;
 
-            string changes = Properties.Resources.changes;
-            txtChanges.Text = changes;
+            txtChanges.Text = Properties.Resources.changes;
             // Clears any selection left from setting the text, so the whole history is not shown
             // highlighted.
             txtChanges.SelectionLength = 0;

@@ -65,8 +65,7 @@ namespace Obmevia.War3Share.Client.Dialogs
         /// </summary>
         private void RefreshMaps()
         {
-            DataProvider dp = DataProvider.Instance;
-            DataTable table = dp.GetAllMaps();
+            DataTable table = DataProvider.Instance.GetAllMaps();
 
             // Rebinding replaces the grid's rows, so the row count in the label always matches the
             // table just loaded.
