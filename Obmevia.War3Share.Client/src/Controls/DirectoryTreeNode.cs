@@ -160,8 +160,8 @@ namespace Obmevia.War3Share.Client.Controls
                 default:
                     // Strips the trailing backslash and then takes the last segment: "C:\a\b\"
                     // gives "b".
-                    string oldPath = path.Substring(0, path.Length - 1);
-                    return oldPath.Substring(oldPath.LastIndexOf(@"\", StringComparison.Ordinal) + 1);
+                    string trimmedPath = path.Substring(0, path.Length - 1);
+                    return trimmedPath.Substring(trimmedPath.LastIndexOf(@"\", StringComparison.Ordinal) + 1);
             }
         }
 
@@ -189,11 +189,11 @@ namespace Obmevia.War3Share.Client.Controls
                         // Each drive is added separately so one unsupported drive does not stop
                         // the rest.
                         string[] rootDirs = Directory.GetLogicalDrives();
-                        foreach (string s in rootDirs)
+                        foreach (string rootDir in rootDirs)
                         {
                             try
                             {
-                                Nodes.Add(new DirectoryTreeNode(s));
+                                Nodes.Add(new DirectoryTreeNode(rootDir));
                             }
                             catch (ClientException ex)
                             {
@@ -223,13 +223,13 @@ namespace Obmevia.War3Share.Client.Controls
                             {
                                 subDirs = Directory.GetDirectories(path);
                             }
-                            foreach (string s2 in subDirs)
+                            foreach (string subDir in subDirs)
                             {
-                                if (type == NodeType.HardDisk && ShouldIgnore(s2))
+                                if (type == NodeType.HardDisk && ShouldIgnore(subDir))
                                 {
                                     continue;
                                 }
-                                Nodes.Add(new DirectoryTreeNode(s2));
+                                Nodes.Add(new DirectoryTreeNode(subDir));
                             }
                         }
                         catch (ArgumentException ex)

@@ -85,12 +85,12 @@ namespace Obmevia.War3Share.Client.Controls.Panels
                 // The arguments are swapped so the item name comes first, e.g. "Boots (p1):".
                 sb.AppendFormat("{1} ({0}):\r\n", p.Name, li.Text);
 
-                foreach (OrderItem i in p.BuildOrders)
+                foreach (OrderItem order in p.BuildOrders)
                 {
-                    if (i.Name == key)
+                    if (order.Name == key)
                     {
-                        // i.Time is in milliseconds, e.g. 95000 gives a TimeSpan of 1 min 35 s.
-                        sb.AppendFormat("    {0}\r\n", ReplayHelper.TimeSpan2String(new TimeSpan(0, 0, 0, 0, i.Time)));
+                        // order.Time is in milliseconds, e.g. 95000 gives a TimeSpan of 1 min 35 s.
+                        sb.AppendFormat("    {0}\r\n", ReplayHelper.TimeSpan2String(new TimeSpan(0, 0, 0, 0, order.Time)));
                     }
                 }
 
