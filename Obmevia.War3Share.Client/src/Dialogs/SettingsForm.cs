@@ -556,7 +556,7 @@ namespace Obmevia.War3Share.Client.Dialogs
                     break;
             }
             DownloadAts da = ClientSettings.DownloadMode;
-            // Never is tested by equality, not as a flag. Checking the box raises
+            // None is tested by equality, not as a flag. Checking the box raises
             // chkNeverDownload_CheckedChanged, which disables the three flag boxes.
             if (da == DownloadAts.None)
             {
@@ -659,8 +659,8 @@ namespace Obmevia.War3Share.Client.Dialogs
             }
             ClientSettings.WindowMode = chkWindowMode.Checked;
             ClientSettings.OpenGLMode = chkOpenGLMode.Checked;
-            // Starts from Never and ORs in each checked flag. With none checked, the result is
-            // Never even if the Never box is unchecked.
+            // Starts from None and ORs in each checked flag. With none checked, the result is
+            // None even if the Never box is unchecked.
             DownloadAts mode = DownloadAts.None;
             if (!chkNeverDownload.Checked)
             {
