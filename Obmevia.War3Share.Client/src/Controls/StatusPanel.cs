@@ -81,7 +81,7 @@ namespace Obmevia.War3Share.Client.Controls
 			// the "no replay" message is shown.
 			int tryTimes = 0;
 			W3gParser.Replay r = null;
-			bool can = false;
+			bool ready = false;
 			while (tryTimes < batchWatchList.Count)
 			{
 				tryTimes++;
@@ -93,8 +93,8 @@ namespace Obmevia.War3Share.Client.Controls
 				{
 					// Downloads are allowed whenever online, with no dialogs, so a failing entry
 					// is skipped silently instead of stopping the batch.
-					can = TrySetupReplayWatchEnvirment(r, !ClientSettings.OfflineMode, !ClientSettings.OfflineMode, false);
-					if (can)
+					ready = TrySetupReplayWatchEnvirment(r, !ClientSettings.OfflineMode, !ClientSettings.OfflineMode, false);
+					if (ready)
 					{
 						// The replay is removed before breaking, so the same index now points at
 						// the following entry for the next call. Entries that fail setup stay in
@@ -107,9 +107,9 @@ namespace Obmevia.War3Share.Client.Controls
 				nextReplayInfoToWatchIndex++;
 			}
 
-			// can stays false if every entry failed, and r may hold the last entry tried, so both
+			// ready stays false if every entry failed, and r may hold the last entry tried, so both
 			// are checked before starting the game.
-			if (can && r != null && !string.IsNullOrEmpty(r.FileName) && System.IO.File.Exists(r.FileName))
+			if (ready && r != null && !string.IsNullOrEmpty(r.FileName) && System.IO.File.Exists(r.FileName))
 			{
 				ReplayStarter.WatchReplay(r.FileName);
 				PostOffice.NotifyReplayWatched(r);
@@ -195,13 +195,13 @@ namespace Obmevia.War3Share.Client.Controls
 			{
 				// The file name is captured after the existence check and is used to start the
 				// game.
-				string f = r.FileName;
+				string fileName = r.FileName;
 				// The download is only allowed when online and the WatchReplay flag is set in
 				// DownloadMode.
 				bool download = !ClientSettings.OfflineMode && (ClientSettings.DownloadMode & DownloadAts.WatchReplay) == DownloadAts.WatchReplay;
 				if (TrySetupReplayWatchEnvirment(r, download, download, true))
 				{
-					ReplayStarter.WatchReplay(f);
+					ReplayStarter.WatchReplay(fileName);
 					PostOffice.NotifyReplayWatched(r);
 				}
 			}
@@ -334,9 +334,9 @@ namespace Obmevia.War3Share.Client.Controls
 			}
 
 			// The tooltip text looks like "45% 120KB/s" followed by the remaining time.
-			string t = ReplayHelper.TimeSpan2String(e.TimeLeft);
+			string timeLeft = ReplayHelper.TimeSpan2String(e.TimeLeft);
 			progressBar1.Value = e.Percentage;
-			SetToolTip(progressBar1, string.Format("{0}% {1}KB/s 剩余{2}", e.Percentage, e.Speed, t));
+			SetToolTip(progressBar1, string.Format("{0}% {1}KB/s 剩余{2}", e.Percentage, e.Speed, timeLeft));
 		}
 
 		void TaskManager_TaskStarted(object sender, TaskStartedEventArgs e)
