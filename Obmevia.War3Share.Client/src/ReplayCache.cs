@@ -52,7 +52,7 @@ namespace Obmevia.War3Share.Client
                 // Returns null on a miss, or after the entry was dropped because the file changed.
                 return cache.Get(hash.ToString()) as Replay;
             }
-            return (Replay)null;
+            return null;
         }
     }
 }
