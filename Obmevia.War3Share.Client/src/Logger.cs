@@ -124,8 +124,7 @@ namespace Obmevia.War3Share.Client
                     {
                         for (int i = 0; i < buffer.Count; i++)
                         {
-                            string line = buffer[i];
-                            writer.WriteLine(line);
+                            writer.WriteLine(buffer[i]);
                         }
                         // The buffer is cleared only after every line is written. If a write
                         // throws, the lines stay for the next Flush.

@@ -50,8 +50,7 @@ namespace Obmevia.War3Share.Client.AutoUpdate
                 ClientSettings.LastUpdateCheckTime = DateTime.Now.Ticks;
                 content = rsr.ReadToEnd();
             }
-            var info = UpdateInfoFormat.FromString(content);
-            return info;
+            return UpdateInfoFormat.FromString(content);
         }
 
         private UpgradeInfo IgnoreNewerFiles()
