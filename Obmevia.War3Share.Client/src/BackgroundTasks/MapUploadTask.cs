@@ -48,14 +48,14 @@ namespace Obmevia.War3Share.Client.BackgroundTasks
 
         void UploadCompleted(object sender, UploadDataCompletedEventArgs e)
         {
-            bool b = false;
+            bool uploaded = false;
             if (e.Cancelled == false && e.Error == null)
             {
                 try
                 {
                     // The server replies with "True" or "False" as text. Any other body is logged
                     // and counted as a failure.
-                    b = bool.Parse(Encoding.Default.GetString(e.Result));
+                    uploaded = bool.Parse(Encoding.Default.GetString(e.Result));
                 }
                 catch (FormatException ex)
                 {
@@ -66,8 +66,8 @@ namespace Obmevia.War3Share.Client.BackgroundTasks
                     Logger.Instance.Exception(ex);
                 }
             }
-            // Always raised, including on cancel or error; in those cases b stays false.
-            OnTaskFinished(new TaskFinishedEventArgs(b, e.Cancelled, e.Error, this));
+            // Always raised, including on cancel or error; in those cases uploaded stays false.
+            OnTaskFinished(new TaskFinishedEventArgs(uploaded, e.Cancelled, e.Error, this));
         }
 
         public override string ToString()
