@@ -96,13 +96,13 @@ namespace Obmevia.War3Share.Client
         public string GetPlayerInfoString()
         {
             bool dota = this.replay.HasDotaStatistics;
-            bool result = ClientSettings.ShowPlayResult;
+            bool showResult = ClientSettings.ShowPlayResult;
             StringBuilder sb = new StringBuilder("玩家\t控制者\t种族\t队伍\t生命值\t操作\t游戏时间\tAPM");
             if (dota)
             {
                 sb.Append("\t杀将\t死亡\t杀怪\t反补");
             }
-            if (result)
+            if (showResult)
             {
                 sb.Append("\t胜负");
             }
@@ -122,7 +122,7 @@ namespace Obmevia.War3Share.Client
                 {
                     sb.AppendFormat("\t{0}\t{1}\t{2}\t{3}", p.Kills, p.Death, p.CreepsKilled, p.Denies);
                 }
-                if (result)
+                if (showResult)
                 {
                     sb.Append('\t').Append(p.Result);
                 }
