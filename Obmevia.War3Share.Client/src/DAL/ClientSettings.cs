@@ -614,9 +614,9 @@ namespace Obmevia.War3Share.Client.DAL
             {
                 offline = !IsConnectedToInternet();
             }
-            catch (SecurityException en)
+            catch (SecurityException ex)
             {
-                Logger.Instance.Exception(en);
+                Logger.Instance.Exception(ex);
                 offline = true;
             }
         }
