@@ -33,11 +33,11 @@ namespace Obmevia.War3Share.Client.ShareContext {
             return result;
         }
 
-        private static void StartDownload(GamePatchContext result) {
-            int version = result.version;
-            result.task = new GamePatchDownloadTask(version);
-            result.downloading = true;
-            result.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e) {
+        private static void StartDownload(GamePatchContext context) {
+            int version = context.version;
+            context.task = new GamePatchDownloadTask(version);
+            context.downloading = true;
+            context.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e) {
                                             if (e.Result != null
                                                 && e.Error == null
                                                 && !e.Cancelled) {
@@ -49,23 +49,23 @@ namespace Obmevia.War3Share.Client.ShareContext {
                                                 }
                                                 e.Clear();
 
-                                                result.downloaded = true;
-                                                result.existLocally = true;
+                                                context.downloaded = true;
+                                                context.existLocally = true;
                                             } else {
-                                                result.hasError = true;
+                                                context.hasError = true;
                                                 if (e.Cancelled) {
-                                                    result.errorMessage = "下载被取消";
+                                                    context.errorMessage = "下载被取消";
                                                 } else if (e.Result == null) {
-                                                    result.errorMessage = "下载失败";
+                                                    context.errorMessage = "下载失败";
                                                 } else {
-                                                    result.errorMessage = e.Error.Message;
+                                                    context.errorMessage = e.Error.Message;
                                                 }
                                             }
-                                            result.downloading = false;
-                                            result.OnContextChanged();
+                                            context.downloading = false;
+                                            context.OnContextChanged();
                                         };
-            TaskManager.Instance.AddTask(result.task);
-            result.OnContextChanged();
+            TaskManager.Instance.AddTask(context.task);
+            context.OnContextChanged();
         }
 
         private void OnContextChanged() {

@@ -177,11 +177,11 @@ namespace Obmevia.War3Share.Client.ShareContext
 			return result;
 		}
 
-		private static void DownloadMap(KeyValuePair<int, long> hash, MapContext result, string mapName)
+		private static void DownloadMap(KeyValuePair<int, long> hash, MapContext context, string mapName)
 		{
-			result.task = new MapDownloadTask(mapName, hash);
-			result.downloading = true;
-			result.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e)
+			context.task = new MapDownloadTask(mapName, hash);
+			context.downloading = true;
+			context.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e)
 			{
 				if (!e.Cancelled && e.Error == null && e.Result != null)
 				{
@@ -190,122 +190,122 @@ namespace Obmevia.War3Share.Client.ShareContext
 					{
 						PostOffice.NotifyMapSaved(map);
 					}
-					result.downloaded = true;
-					result.existLocally = true;
+					context.downloaded = true;
+					context.existLocally = true;
 				}
 				else if (e.Cancelled)
 				{
-					result.hasError = true;
-					result.errorMessage = "用户取消了地图下载.";
+					context.hasError = true;
+					context.errorMessage = "用户取消了地图下载.";
 				}
 				else if (e.Error != null)
 				{
-					result.hasError = true;
-					result.errorMessage = e.Error.Message;
+					context.hasError = true;
+					context.errorMessage = e.Error.Message;
 				}
 				else
 				{
-					result.hasError = true;
-					result.errorMessage = "地图下载出错";
+					context.hasError = true;
+					context.errorMessage = "地图下载出错";
 				}
-				result.downloading = false;
-				result.OnContextChanged();
+				context.downloading = false;
+				context.OnContextChanged();
 			};
-			TaskManager.Instance.AddTask(result.task);
+			TaskManager.Instance.AddTask(context.task);
 			// Raised after the flag is set so listeners already see downloading as true.
-			result.OnContextChanged();
+			context.OnContextChanged();
 		}
 
-		private static void UploadMap(KeyValuePair<int, long> hash, MapContext result, string mapName)
+		private static void UploadMap(KeyValuePair<int, long> hash, MapContext context, string mapName)
 		{
 			Map map = DataProvider.Instance.GetMap(hash.Key, hash.Value);
 
-			result.task = new MapUploadTask(mapName, map);
-			result.uploading = true;
-			result.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e)
+			context.task = new MapUploadTask(mapName, map);
+			context.uploading = true;
+			context.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e)
 			{
 				// Only a boxed true counts as success. A null or non-bool result takes the failure
 				// branches.
 				var success = e.Result is bool && (bool)e.Result;
 				if (!e.Cancelled && e.Error == null && success != false)
 				{
-					result.uploaded = true;
-					result.existsAtServer = true;
+					context.uploaded = true;
+					context.existsAtServer = true;
 					DataProvider.Instance.AddMapCache(hash.Key, hash.Value);
 				}
 				else if (e.Cancelled)
 				{
-					result.hasError = true;
-					result.errorMessage = "用户取消了上传.";
+					context.hasError = true;
+					context.errorMessage = "用户取消了上传.";
 				}
 				else if (e.Error != null)
 				{
-					result.hasError = true;
-					result.errorMessage = e.Error.Message;
+					context.hasError = true;
+					context.errorMessage = e.Error.Message;
 				}
 				else
 				{
-					result.hasError = true;
-					result.errorMessage = "上传失败.";
+					context.hasError = true;
+					context.errorMessage = "上传失败.";
 				}
-				result.uploading = false;
-				result.OnContextChanged();
+				context.uploading = false;
+				context.OnContextChanged();
 			};
-			TaskManager.Instance.AddTask(result.task);
-			result.OnContextChanged();
+			TaskManager.Instance.AddTask(context.task);
+			context.OnContextChanged();
 		}
 
-		private static void QueryMap(KeyValuePair<int, long> hash, MapContext result, string mapName)
+		private static void QueryMap(KeyValuePair<int, long> hash, MapContext context, string mapName)
 		{
-			result.task = new MapExistsTask(mapName, hash);
-			result.querying = true;
-			result.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e)
+			context.task = new MapExistsTask(mapName, hash);
+			context.querying = true;
+			context.task.TaskFinished += delegate(object sender, TaskFinishedEventArgs e)
 			{
 				if (!e.Cancelled && e.Error == null)
 				{
 					// The result is cast without a check; a non-bool result throws here.
-					result.existsAtServer = (bool)e.Result;
-					if (result.existsAtServer)
+					context.existsAtServer = (bool)e.Result;
+					if (context.existsAtServer)
 					{
 						// Recording the answer lets later GetMapContext calls for this hash skip
 						// the server query.
-						DataProvider.Instance.AddMapCache(result.hash.Key, result.hash.Value);
+						DataProvider.Instance.AddMapCache(context.hash.Key, context.hash.Value);
 					}
 					else
 					{
-						DataProvider.Instance.AddMissedMapCache(result.hash.Key, result.hash.Value);
+						DataProvider.Instance.AddMissedMapCache(context.hash.Key, context.hash.Value);
 					}
 					// A chained upload or download replaces task while querying is still true, so
 					// AutoStart stays false with no gap.
-					if (result.existLocally && !result.existsAtServer)
+					if (context.existLocally && !context.existsAtServer)
 					{
-						UploadMap(hash, result, mapName);
+						UploadMap(hash, context, mapName);
 					}
-					else if (result.existsAtServer && !result.existLocally)
+					else if (context.existsAtServer && !context.existLocally)
 					{
-						DownloadMap(hash, result, mapName);
+						DownloadMap(hash, context, mapName);
 					}
 				}
 				else if (e.Cancelled)
 				{
-					result.hasError = true;
-					result.errorMessage = "用户取消了操作.";
+					context.hasError = true;
+					context.errorMessage = "用户取消了操作.";
 				}
 				else if (e.Error != null)
 				{
-					result.hasError = true;
-					result.errorMessage = e.Error.Message;
+					context.hasError = true;
+					context.errorMessage = e.Error.Message;
 				}
 				else
 				{
-					result.hasError = false;
-					result.errorMessage = "操作失败.";
+					context.hasError = false;
+					context.errorMessage = "操作失败.";
 				}
-				result.querying = false;
-				result.OnContextChanged();
+				context.querying = false;
+				context.OnContextChanged();
 			};
-			TaskManager.Instance.AddTask(result.task);
-			result.OnContextChanged();
+			TaskManager.Instance.AddTask(context.task);
+			context.OnContextChanged();
 		}
 
 		private void OnContextChanged()
