@@ -139,8 +139,8 @@ namespace Obmevia.War3Share.Client
                     {
                         if (entry.Name.EndsWith("game.dll", StringComparison.OrdinalIgnoreCase))
                         {
-                            string n = Path.GetFileName(entry.Name);
-                            if (string.Equals("game.dll", n, StringComparison.OrdinalIgnoreCase))
+                            string name = Path.GetFileName(entry.Name);
+                            if (string.Equals("game.dll", name, StringComparison.OrdinalIgnoreCase))
                             {
                                 prefix = Path.GetDirectoryName(entry.Name);
                                 break;
