@@ -202,7 +202,7 @@ namespace Obmevia.War3Share.Client
                 using (FileStream streamWriter = File.Create(fileName))
                 {
                     int size = 2048;
-                    byte[] data = new byte[2048];
+                    byte[] data = new byte[size];
                     while (true)
                     {
                         size = s.Read(data, 0, data.Length);

@@ -228,7 +228,7 @@ namespace Obmevia.War3Share.Client
         {
             if (!Directory.Exists(dir))
             {
-                return 0; ;
+                return 0;
             }
             int result = 0;
             string[] files = Directory.GetFiles(dir, "*.w3g");
