@@ -77,28 +77,28 @@ namespace Obmevia.War3Share.W3gParser
         internal static byte[] GetDecodedBytes(BinaryReader reader)
         {
             var bytes = new List<byte>();
-            int num = 0;
-            byte num2 = 0;
-            byte item = reader.ReadByte();
+            int index = 0;
+            byte mask = 0;
+            byte current = reader.ReadByte();
             // A zero byte ends the run and is not part of the output.
-            while (item != 0)
+            while (current != 0)
             {
                 // Every eighth byte, starting with the first, is a mask for the next seven bytes;
                 // bit n clear means the byte at position n was stored one higher.
-                if ((num % 8) == 0)
+                if ((index % 8) == 0)
                 {
-                    num2 = item;
+                    mask = current;
                 }
-                else if ((num2 & (((int)1) << (num % 8))) == 0)
+                else if ((mask & (((int)1) << (index % 8))) == 0)
                 {
-                    bytes.Add((byte)(item - 1));
+                    bytes.Add((byte)(current - 1));
                 }
                 else
                 {
-                    bytes.Add(item);
+                    bytes.Add(current);
                 }
-                item = reader.ReadByte();
-                num++;
+                current = reader.ReadByte();
+                index++;
             }
             return bytes.ToArray();
         }
@@ -106,10 +106,10 @@ namespace Obmevia.War3Share.W3gParser
         internal static uint GetUInt(byte[] data, int startIndex)
         {
             // Little-endian: bytes 01 02 03 04 give 0x04030201.
-            uint num = data[startIndex];
-            num |= ((uint)data[startIndex + 1]) << 8;
-            num |= ((uint)data[startIndex + 2]) << 0x10;
-            return (num | (((uint)data[startIndex + 3]) << 0x18));
+            uint value = data[startIndex];
+            value |= ((uint)data[startIndex + 1]) << 8;
+            value |= ((uint)data[startIndex + 2]) << 0x10;
+            return (value | (((uint)data[startIndex + 3]) << 0x18));
         }
 
         internal static string GetString(byte[] decoded, int startIndex)
@@ -127,8 +127,8 @@ namespace Obmevia.War3Share.W3gParser
 
         internal static ushort GetUShort(byte[] data, int startIndex)
         {
-            ushort num = data[startIndex];
-            return (ushort)(num | (data[startIndex + 1] << 8));
+            ushort value = data[startIndex];
+            return (ushort)(value | (data[startIndex + 1] << 8));
         }
     }
 }
