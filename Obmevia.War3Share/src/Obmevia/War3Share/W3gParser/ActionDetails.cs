@@ -61,7 +61,7 @@ namespace Obmevia.War3Share.W3gParser
                 }
                 // Scales the slot count to per minute, treating times as milliseconds. For
                 // example, 90 actions in a 30000 slot give 180.
-                retval.Add(apm * (float)1000 * 60 / interval);
+                retval.Add(apm * 1000f * 60 / interval);
             }
 
             return retval;

@@ -31,7 +31,7 @@ namespace Obmevia.War3Share.W3gParser
             {
                 int count;
                 this.counts.TryGetValue(type, out count);
-                return count * (float)1000 * 60 / this.interval;
+                return count * 1000f * 60 / this.interval;
             }
         }
     }

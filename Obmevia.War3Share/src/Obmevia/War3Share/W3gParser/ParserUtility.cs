@@ -89,7 +89,7 @@ namespace Obmevia.War3Share.W3gParser
                 {
                     mask = current;
                 }
-                else if ((mask & (((int)1) << (index % 8))) == 0)
+                else if ((mask & (1 << (index % 8))) == 0)
                 {
                     bytes.Add((byte)(current - 1));
                 }
