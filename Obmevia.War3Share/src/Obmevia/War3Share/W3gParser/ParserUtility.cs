@@ -10,7 +10,7 @@ namespace Obmevia.War3Share.W3gParser
         {
             // Values outside this range cannot have a letter as the first byte; the bounds are
             // 0x41000000 ('A' then zeros) and 0x7AFFFFFF ('z' then 0xFF), and such values yield null.
-            if (number < 1090519040 || number > 2063597567)
+            if (number < 0x41000000 || number > 0x7AFFFFFF)
             {
                 return null;
             }
@@ -108,8 +108,8 @@ namespace Obmevia.War3Share.W3gParser
             // Little-endian: bytes 01 02 03 04 give 0x04030201.
             uint value = data[startIndex];
             value |= ((uint)data[startIndex + 1]) << 8;
-            value |= ((uint)data[startIndex + 2]) << 0x10;
-            return (value | (((uint)data[startIndex + 3]) << 0x18));
+            value |= ((uint)data[startIndex + 2]) << 16;
+            return (value | (((uint)data[startIndex + 3]) << 24));
         }
 
         internal static string GetString(byte[] decoded, int startIndex)
