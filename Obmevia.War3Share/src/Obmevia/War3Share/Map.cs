@@ -111,9 +111,8 @@ namespace Obmevia.War3Share
             this.Size = stream.Length;
             using (BinaryReader r = new BinaryReader(mpq.OpenFile("war3map.w3i")))
             {
-                byte[] buffer;
                 // The first four bytes of war3map.w3i are read and ignored.
-                buffer = r.ReadBytes(4);
+                r.ReadBytes(4);
                 this.Version = r.ReadInt32();
                 this.EditorVersion = r.ReadInt32();
                 this.Name = BinaryHelper.ReadSZString(r);

@@ -11,8 +11,7 @@ namespace Obmevia.War3Share.Utility
         public static Version FromString(string s)
         {
             string[] ss = s.Split('.');
-            Version v = new Version(int.Parse(ss[0]), int.Parse(ss[1]), int.Parse(ss[2]), int.Parse(ss[3]));
-            return v;
+            return new Version(int.Parse(ss[0]), int.Parse(ss[1]), int.Parse(ss[2]), int.Parse(ss[3]));
         }
     }
 }

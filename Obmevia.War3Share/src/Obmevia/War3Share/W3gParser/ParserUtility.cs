@@ -21,8 +21,7 @@ namespace Obmevia.War3Share.W3gParser
             builder.Append((char)(byte)(number >> 16));
             builder.Append((char)(byte)(number >> 8));
             builder.Append((char)(byte)number);
-            string str = builder.ToString();
-            str = string.Intern(str);
+            string str = string.Intern(builder.ToString());
             // Variant codes collapse to one canonical code so they share a single name; any other
             // code is returned unchanged.
             switch (str)

@@ -368,8 +368,7 @@ namespace Obmevia.War3Share.W3xParser
 
                 MapHashGenerator hg = new MapHashGenerator(data);
 
-                int[] versions = MapHashVersion.GetVersions();
-                foreach (int ver in versions)
+                foreach (int ver in MapHashVersion.GetVersions())
                 {
                     hashes.Add(ver, hg.GetChecksum(ver));
                 }
