@@ -80,25 +80,25 @@ namespace Obmevia.War3Share.W3xParser
                     {
                         // Header: seven int32 fields, then 16 mip offsets and 16 mip sizes. Only
                         // the format and mip 0 are used.
-                        int freshMark = br.ReadInt32();
-                        int freshFormat = br.ReadInt32();
-                        int freshAlphaL = br.ReadInt32();
-                        int freshSize = br.ReadInt32();
-                        int freshUnknown1 = br.ReadInt32();
-                        int freshUnknown2 = br.ReadInt32();
-                        int freshUnknown3 = br.ReadInt32();
-                        int[] freshOffLength = new int[16];
-                        int[] freshFullsize = new int[16];
+                        int magic = br.ReadInt32();
+                        int format = br.ReadInt32();
+                        int alphaBits = br.ReadInt32();
+                        int width = br.ReadInt32();
+                        int height = br.ReadInt32();
+                        int unknown1 = br.ReadInt32();
+                        int unknown2 = br.ReadInt32();
+                        int[] mipOffsets = new int[16];
+                        int[] mipSizes = new int[16];
                         for (int i = 0; i < 16; i++)
                         {
-                            freshOffLength[i] = br.ReadInt32();
+                            mipOffsets[i] = br.ReadInt32();
                         }
                         for (int i = 0; i < 16; i++)
                         {
-                            freshFullsize[i] = br.ReadInt32();
+                            mipSizes[i] = br.ReadInt32();
                         }
 
-                        switch (freshFormat)
+                        switch (format)
                         {
                             case 0: // compressed images
                                 int palSize = br.ReadInt32();
@@ -118,8 +118,8 @@ namespace Obmevia.War3Share.W3xParser
                                 // stream that Bitmap decodes.
                                 ms.Write(pal, 0x0, pal.Length);
 
-                                br.BaseStream.Position = freshOffLength[0];
-                                byte[] data = br.ReadBytes(freshFullsize[0]);
+                                br.BaseStream.Position = mipOffsets[0];
+                                byte[] data = br.ReadBytes(mipSizes[0]);
                                 ms.Write(data, 0x0, data.Length);
 
                                 ms.Position = 0;
