@@ -101,10 +101,10 @@ namespace Obmevia.War3Share.W3xParser
                         switch (format)
                         {
                             case 0: // compressed images
-                                int palSize = br.ReadInt32();
+                                int jpgHeaderSize = br.ReadInt32();
 
                                 // Zero bytes are skipped and the position steps back one, so the
-                                // palette block starts at the first nonzero byte. An all-zero tail
+                                // JPEG header starts at the first nonzero byte. An all-zero tail
                                 // raises EndOfStreamException, an IOException, so the result is
                                 // null.
                                 while (br.ReadByte() == 0)
@@ -113,10 +113,10 @@ namespace Obmevia.War3Share.W3xParser
                                 }
                                 br.BaseStream.Position -= 0x1;
 
-                                byte[] pal = br.ReadBytes(palSize);
+                                byte[] jpgHeader = br.ReadBytes(jpgHeaderSize);
                                 // The shared block, followed by mip 0's bytes, forms the single
                                 // stream that Bitmap decodes.
-                                ms.Write(pal, 0x0, pal.Length);
+                                ms.Write(jpgHeader, 0x0, jpgHeader.Length);
 
                                 br.BaseStream.Position = mipOffsets[0];
                                 byte[] data = br.ReadBytes(mipSizes[0]);
