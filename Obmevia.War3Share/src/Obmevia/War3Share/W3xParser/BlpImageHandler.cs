@@ -111,16 +111,16 @@ namespace Obmevia.War3Share.W3xParser
                                 {
                                     // skip all leading zero(s)
                                 }
-                                br.BaseStream.Position -= 0x1;
+                                br.BaseStream.Position -= 1;
 
                                 byte[] jpgHeader = br.ReadBytes(jpgHeaderSize);
                                 // The shared block, followed by mip 0's bytes, forms the single
                                 // stream that Bitmap decodes.
-                                ms.Write(jpgHeader, 0x0, jpgHeader.Length);
+                                ms.Write(jpgHeader, 0, jpgHeader.Length);
 
                                 br.BaseStream.Position = mipOffsets[0];
                                 byte[] data = br.ReadBytes(mipSizes[0]);
-                                ms.Write(data, 0x0, data.Length);
+                                ms.Write(data, 0, data.Length);
 
                                 ms.Position = 0;
 
