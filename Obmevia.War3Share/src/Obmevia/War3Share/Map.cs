@@ -127,9 +127,9 @@ namespace Obmevia.War3Share
                 || TriggerStrings.IsTriggerString(Description)
                 || TriggerStrings.IsTriggerString(PlayersRecommended))
             {
-                using (MpqReader.MpqStream w = mpq.OpenFile("war3map.wts"))
+                using (MpqReader.MpqStream wts = mpq.OpenFile("war3map.wts"))
                 {
-                    TriggerStrings strings = TriggerStrings.Parse(w);
+                    TriggerStrings strings = TriggerStrings.Parse(wts);
                     this.Name = strings.GetString(Name);
                     this.Author = strings.GetString(Author);
                     this.Description = strings.GetString(Description);

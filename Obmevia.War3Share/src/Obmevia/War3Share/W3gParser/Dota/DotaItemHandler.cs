@@ -39,7 +39,7 @@ namespace Obmevia.War3Share.W3gParser.Dota
 		/// </summary>
 		protected override string[] GetHeroesByAbility(string abilityId)
 		{
-			List<string> r = new List<string>();
+			List<string> heroes = new List<string>();
 			foreach (DotaHeroSkill hs in heroSkills)
 			{
 				foreach (string skill in hs.Skills)
@@ -47,11 +47,11 @@ namespace Obmevia.War3Share.W3gParser.Dota
 					// Uses ordinal string equality, so ids are case-sensitive. "aamk" matches
 					// nothing.
 					if (skill == abilityId)
-						r.Add(hs.Id);
+						heroes.Add(hs.Id);
 				}
 			}
 			// When no hero lists the ability, this returns an empty array, never null.
-			return r.ToArray();
+			return heroes.ToArray();
 		}
 
 		/// <summary>
