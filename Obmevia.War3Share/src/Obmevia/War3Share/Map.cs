@@ -111,9 +111,8 @@ namespace Obmevia.War3Share
             this.Size = stream.Length;
             using (BinaryReader r = new BinaryReader(mpq.OpenFile("war3map.w3i")))
             {
-                byte[] buffer;
                 // The first four bytes of war3map.w3i are read and ignored.
-                buffer = r.ReadBytes(4);
+                r.ReadBytes(4);
                 this.Version = r.ReadInt32();
                 this.EditorVersion = r.ReadInt32();
                 this.Name = BinaryHelper.ReadSZString(r);
@@ -128,9 +127,9 @@ namespace Obmevia.War3Share
                 || TriggerStrings.IsTriggerString(Description)
                 || TriggerStrings.IsTriggerString(PlayersRecommended))
             {
-                using (MpqReader.MpqStream w = mpq.OpenFile("war3map.wts"))
+                using (MpqReader.MpqStream wts = mpq.OpenFile("war3map.wts"))
                 {
-                    TriggerStrings strings = TriggerStrings.Parse(w);
+                    TriggerStrings strings = TriggerStrings.Parse(wts);
                     this.Name = strings.GetString(Name);
                     this.Author = strings.GetString(Author);
                     this.Description = strings.GetString(Description);

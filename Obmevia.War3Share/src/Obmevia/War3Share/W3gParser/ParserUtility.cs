@@ -10,7 +10,7 @@ namespace Obmevia.War3Share.W3gParser
         {
             // Values outside this range cannot have a letter as the first byte; the bounds are
             // 0x41000000 ('A' then zeros) and 0x7AFFFFFF ('z' then 0xFF), and such values yield null.
-            if (number < 1090519040 || number > 2063597567)
+            if (number < 0x41000000 || number > 0x7AFFFFFF)
             {
                 return null;
             }
@@ -21,8 +21,7 @@ namespace Obmevia.War3Share.W3gParser
             builder.Append((char)(byte)(number >> 16));
             builder.Append((char)(byte)(number >> 8));
             builder.Append((char)(byte)number);
-            string str = builder.ToString();
-            str = string.Intern(str);
+            string str = string.Intern(builder.ToString());
             // Variant codes collapse to one canonical code so they share a single name; any other
             // code is returned unchanged.
             switch (str)
@@ -77,28 +76,28 @@ namespace Obmevia.War3Share.W3gParser
         internal static byte[] GetDecodedBytes(BinaryReader reader)
         {
             var bytes = new List<byte>();
-            int num = 0;
-            byte num2 = 0;
-            byte item = reader.ReadByte();
+            int index = 0;
+            byte mask = 0;
+            byte current = reader.ReadByte();
             // A zero byte ends the run and is not part of the output.
-            while (item != 0)
+            while (current != 0)
             {
                 // Every eighth byte, starting with the first, is a mask for the next seven bytes;
                 // bit n clear means the byte at position n was stored one higher.
-                if ((num % 8) == 0)
+                if ((index % 8) == 0)
                 {
-                    num2 = item;
+                    mask = current;
                 }
-                else if ((num2 & (((int)1) << (num % 8))) == 0)
+                else if ((mask & (1 << (index % 8))) == 0)
                 {
-                    bytes.Add((byte)(item - 1));
+                    bytes.Add((byte)(current - 1));
                 }
                 else
                 {
-                    bytes.Add(item);
+                    bytes.Add(current);
                 }
-                item = reader.ReadByte();
-                num++;
+                current = reader.ReadByte();
+                index++;
             }
             return bytes.ToArray();
         }
@@ -106,10 +105,10 @@ namespace Obmevia.War3Share.W3gParser
         internal static uint GetUInt(byte[] data, int startIndex)
         {
             // Little-endian: bytes 01 02 03 04 give 0x04030201.
-            uint num = data[startIndex];
-            num |= ((uint)data[startIndex + 1]) << 8;
-            num |= ((uint)data[startIndex + 2]) << 0x10;
-            return (num | (((uint)data[startIndex + 3]) << 0x18));
+            uint value = data[startIndex];
+            value |= ((uint)data[startIndex + 1]) << 8;
+            value |= ((uint)data[startIndex + 2]) << 16;
+            return (value | (((uint)data[startIndex + 3]) << 24));
         }
 
         internal static string GetString(byte[] decoded, int startIndex)
@@ -127,8 +126,8 @@ namespace Obmevia.War3Share.W3gParser
 
         internal static ushort GetUShort(byte[] data, int startIndex)
         {
-            ushort num = data[startIndex];
-            return (ushort)(num | (data[startIndex + 1] << 8));
+            ushort value = data[startIndex];
+            return (ushort)(value | (data[startIndex + 1] << 8));
         }
     }
 }

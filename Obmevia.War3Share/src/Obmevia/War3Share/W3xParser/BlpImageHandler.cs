@@ -80,47 +80,47 @@ namespace Obmevia.War3Share.W3xParser
                     {
                         // Header: seven int32 fields, then 16 mip offsets and 16 mip sizes. Only
                         // the format and mip 0 are used.
-                        int freshMark = br.ReadInt32();
-                        int freshFormat = br.ReadInt32();
-                        int freshAlphaL = br.ReadInt32();
-                        int freshSize = br.ReadInt32();
-                        int freshUnknown1 = br.ReadInt32();
-                        int freshUnknown2 = br.ReadInt32();
-                        int freshUnknown3 = br.ReadInt32();
-                        int[] freshOffLength = new int[16];
-                        int[] freshFullsize = new int[16];
+                        int magic = br.ReadInt32();
+                        int format = br.ReadInt32();
+                        int alphaBits = br.ReadInt32();
+                        int width = br.ReadInt32();
+                        int height = br.ReadInt32();
+                        int unknown1 = br.ReadInt32();
+                        int unknown2 = br.ReadInt32();
+                        int[] mipOffsets = new int[16];
+                        int[] mipSizes = new int[16];
                         for (int i = 0; i < 16; i++)
                         {
-                            freshOffLength[i] = br.ReadInt32();
+                            mipOffsets[i] = br.ReadInt32();
                         }
                         for (int i = 0; i < 16; i++)
                         {
-                            freshFullsize[i] = br.ReadInt32();
+                            mipSizes[i] = br.ReadInt32();
                         }
 
-                        switch (freshFormat)
+                        switch (format)
                         {
                             case 0: // compressed images
-                                int palSize = br.ReadInt32();
+                                int jpgHeaderSize = br.ReadInt32();
 
                                 // Zero bytes are skipped and the position steps back one, so the
-                                // palette block starts at the first nonzero byte. An all-zero tail
+                                // JPEG header starts at the first nonzero byte. An all-zero tail
                                 // raises EndOfStreamException, an IOException, so the result is
                                 // null.
                                 while (br.ReadByte() == 0)
                                 {
                                     // skip all leading zero(s)
                                 }
-                                br.BaseStream.Position -= 0x1;
+                                br.BaseStream.Position -= 1;
 
-                                byte[] pal = br.ReadBytes(palSize);
+                                byte[] jpgHeader = br.ReadBytes(jpgHeaderSize);
                                 // The shared block, followed by mip 0's bytes, forms the single
                                 // stream that Bitmap decodes.
-                                ms.Write(pal, 0x0, pal.Length);
+                                ms.Write(jpgHeader, 0, jpgHeader.Length);
 
-                                br.BaseStream.Position = freshOffLength[0];
-                                byte[] data = br.ReadBytes(freshFullsize[0]);
-                                ms.Write(data, 0x0, data.Length);
+                                br.BaseStream.Position = mipOffsets[0];
+                                byte[] data = br.ReadBytes(mipSizes[0]);
+                                ms.Write(data, 0, data.Length);
 
                                 ms.Position = 0;
 
