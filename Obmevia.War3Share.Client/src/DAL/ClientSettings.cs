@@ -379,7 +379,7 @@ namespace Obmevia.War3Share.Client.DAL
 
         public static long LastUpdateCheckTime
         {
-            get { return Manager.GetLong("update-checked", 630822816000000000L); }
+            get { return Manager.GetLong("update-checked", new DateTime(2000,1,1).Ticks); }
             set { SetConfig("update-checked", value.ToString()); }
         }
 
