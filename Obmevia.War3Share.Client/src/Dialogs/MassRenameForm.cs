@@ -264,7 +264,7 @@ namespace Obmevia.War3Share.Client.Dialogs
 			try
 			{
 				thread = new Thread(new ThreadStart(RenameReplays));
-				thread.Name = "MassSaveReplays";
+				thread.Name = "MassRenameReplays";
 				thread.Start();
 			}
 			catch (System.Security.SecurityException secex)
