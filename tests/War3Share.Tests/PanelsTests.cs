@@ -110,6 +110,22 @@ namespace War3Share.Tests
             // A selection made elsewhere also unchecks.
             PostOffice.SelectedPlayers = PostOffice.SelectedReplay.Players.Skip(1).Take(1).ToList();
             Assert.Equal(new[] { false, true }, Find<ListView>(players).Items.Cast<ListViewItem>().Select(i => i.Checked));
+
+            // A change of replay with a player picked in the heroes tree shows no player of either
+            // replay (B's units were shown, or ended the program once no replay was selected).
+            tabs.SelectedIndex = 2;
+            HeroesPanel heroes = Find<HeroesPanel>(details);
+            TreeView tree = Find<TreeView>(heroes);
+            Label units = ClientSandbox.Get<Label>(heroes, "lblMessage");
+            Replay replay = PostOffice.SelectedReplay;
+            foreach (Replay next in new[] { null, new FileReplayInfo(ClientSandbox.Write(Path.Combine(this.replays, "b.w3g"), "(2)EchoIsles", "D", 5000)).GetReplay() })
+            {
+                PostOffice.SelectedReplay = replay;
+                tree.SelectedNode = tree.Nodes[0];
+                Assert.Equal("A\r\n", units.Text);
+                PostOffice.SelectedReplay = next;
+                Assert.Empty(units.Text);
+            }
         }
     }
 }

@@ -123,7 +123,11 @@ namespace Obmevia.War3Share.Client.Controls.Panels
             // Removing the context menu keeps "copy" from being offered while no replay is shown.
             lblMessage.Text = null;
             treeView1.ContextMenuStrip = null;
+            // Detached while the nodes go, so a selection the tree moves to another node shows
+            // nothing of the replay being left.
+            treeView1.AfterSelect -= treeView1_AfterSelect;
             this.treeView1.Nodes.Clear();
+            treeView1.AfterSelect += treeView1_AfterSelect;
         }
 
         protected override void ShowPlayersInfo()
